@@ -1,0 +1,868 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using WNSResources;
+
+
+namespace WNS1020
+{
+    public class DecodeurWNS1020
+    {
+        Signature sign;
+        string copie_nom_fichier_signature;
+
+       
+        private string borne_liste_dossiers="<985672_904856>";
+        private string separateur_dossiers = "<23443587_4983>";
+        private string separateur_fichiers = "<4675912_34731>";
+        private string separateur_elements_fichiers = "<784090_320825>"; 
+        private string encadrement_nb_fichiers = "<875987_698760>";
+        private string encadrement_taille_buffer = "<584962_834952>";
+
+      
+        private WNSRessources res;
+        
+        private long Partition__lg_buf1;
+        public long Partition__point_buf1;
+        private byte[] Partition__buf1;
+
+        public int maximum_progress1=0;
+        public int progress1=0;
+        public int maximum_progress2=0;
+        public int progress2=0;
+        public int maximun_progress3 = 0;
+        public int progress3 = 0;
+
+        public string text_progress1 = "";
+        public bool affichage_progress1 = true;
+        public string text_progress2 = "";
+        public bool affichage_progress2 = true;
+        public string text_progress3 = "";
+        public bool affichage_progress3 = true;
+
+        private string password;
+        public string nm_dossier_extration ;
+
+        private string path_origine;
+        private string memo_nom_dossier_verrouille;
+
+        private string code_winsesame_dat;
+
+
+        public DecodeurWNS1020(){
+
+            this.borne_liste_dossiers=this.borne_liste_dossiers.Replace("_","");
+            this.separateur_dossiers = this.separateur_dossiers.Replace("_", "");
+            this.separateur_fichiers = this.separateur_fichiers.Replace("_", "");
+            this.separateur_elements_fichiers = this.separateur_elements_fichiers.Replace("_", "");
+            this.encadrement_nb_fichiers = this.encadrement_nb_fichiers.Replace("_", "");
+            this.encadrement_taille_buffer = this.encadrement_taille_buffer.Replace("_", "");
+
+            this.code_winsesame_dat = "";
+
+            sign = new Signature();
+
+        }
+
+
+        public string DeverrouillageDossier(string name_dossier, string pass, string canal, string path_cle_num, bool effac_crypt, bool create_dat, string language)
+        {
+            if (path_cle_num.Length > 0)
+            {
+                FileInfo fl = new FileInfo(path_cle_num);
+                if (fl.Exists == true)
+                {
+                    byte bt_1 = 0;
+                    try
+                    {
+                        using (FileStream fs = File.Open(path_cle_num, FileMode.Open, FileAccess.Read))
+                        {
+                            for (long y = 0; y < fs.Length; y++)
+                            {
+                                bt_1 = Convert.ToByte(fs.ReadByte());
+                                if (bt_1 == 0) bt_1 = 5;
+                                if (bt_1 == 255) bt_1 = 250;
+                                sign.str_sign += Convert.ToChar(bt_1);
+                            }
+                            fs.Close();
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        return "ERROR_PASSWORD";
+                    }
+                }
+
+                long r = 0;
+                for (int t = 0; t < sign.str_sign.Length; t++)
+                {
+                    r += sign.str_sign[t];
+                }
+                sign.hach = Convert.ToString(r);
+                for (int t = 1; t < 6; t++)
+                {
+                    sign.hach += Convert.ToString(Math.Round(Math.Log10(r / t), 10));
+                    sign.hach += Convert.ToString(Math.Round(Math.Log(r / t), 10));
+                }
+                sign.hach = sign.hach.Replace(".", "");
+                                
+
+                string stcds = "";
+                for (int t = 0; t < sign.hach.Length; t++)
+                {
+                    if (sign.hach[t] == '0') stcds = stcds + Convert.ToChar('@');
+                    if (sign.hach[t] == '1') stcds = stcds + Convert.ToChar('+');
+                    if (sign.hach[t] == '2') stcds = stcds + Convert.ToChar('A');
+                    if (sign.hach[t] == '3') stcds = stcds + Convert.ToChar('h');
+                    if (sign.hach[t] == '4') stcds = stcds + Convert.ToChar('=');
+                    if (sign.hach[t] == '5') stcds = stcds + Convert.ToChar('z');
+                    if (sign.hach[t] == '6') stcds = stcds + Convert.ToChar('7');
+                    if (sign.hach[t] == '7') stcds = stcds + Convert.ToChar('$');
+                    if (sign.hach[t] == '8') stcds = stcds + Convert.ToChar('£');
+                    if (sign.hach[t] == '9') stcds = stcds + Convert.ToChar('W');
+                }
+                sign.hach = stcds;
+                sign.Hachage();
+                
+                
+            }
+
+            
+
+            this.copie_nom_fichier_signature = path_cle_num;
+
+
+            this.res = new WNSRessources(language);
+
+            this.password = pass;
+            while (canal.Length < 6)
+            {
+                canal = "0" + canal;
+            }
+            this.password += canal;
+
+            string rep=TestValiditeFichier(name_dossier);
+            if (rep != "OK")
+                return "test_validite_return";
+
+            this.memo_nom_dossier_verrouille = name_dossier;
+
+            FileInfo fi = new FileInfo(name_dossier);
+            this.nm_dossier_extration = name_dossier;
+            this.nm_dossier_extration = this.nm_dossier_extration.Replace(fi.Extension, "");
+
+            this.progress3 = 0;
+            this.text_progress3 = this.res.GetRessource(104);
+            this.text_progress1 = this.nm_dossier_extration;
+
+            this.maximum_progress1 = 7;
+            this.progress1 = 1;
+            this.MajVue();
+
+            Stream stream2 = File.Open(name_dossier, FileMode.Open, FileAccess.Read);
+            long lg_fi = stream2.Length;
+            this.maximun_progress3 = Convert.ToInt32(lg_fi);
+            bool ret3 = this.Partition__SetTailleBuffer(lg_fi);
+            if (ret3 == false) return "OUT_OF_MEMORY";
+            this.Partition__point_buf1 = 0;
+            this.Partition__lg_buf1 = lg_fi;
+            
+            long cpt1 = 0;
+            long modulo = lg_fi / 1000000;
+
+            for (long xx = 0; xx < lg_fi; xx++)
+            {
+
+                this.Partition__buf1[xx] = Convert.ToByte(stream2.ReadByte());
+                this.Partition__point_buf1++;
+
+                this.progress3 ++;
+                cpt1++;
+                if (cpt1 >= modulo)
+                {
+                    cpt1 = 0;
+                    this.MajVue();
+                }
+
+            }
+            stream2.Close();
+
+            this.progress1++;
+            this.text_progress2 = this.res.GetRessource(23);
+            this.DecryptageBuffer();
+
+
+            bool ret_ver_pass = this.VerrificationPasword();
+            if (ret_ver_pass == false) return "ERROR_PASSWORD";
+
+
+            string nom_dossier_verrouille = name_dossier;
+
+            this.progress1++;
+            if (this.CreationDesDossiers(name_dossier) != "OK")
+                return "ERROR_CREATE_DIRECTORY";
+            this.progress1++;
+            if (this.CreationDesFichiers() != "OK")
+                return "ERROR_CREATE_FILE";
+            this.progress1++;
+            if (effac_crypt == true)
+                SuppressionDossierVerrouille(nom_dossier_verrouille);
+            this.progress1++;
+            if (create_dat == true)
+                CreationFichierDat(name_dossier);
+            this.CreationCodeWinSesameDat();
+            
+            this.progress1++;
+            return "OK";
+        }
+
+        private void DecryptageBuffer()
+        {
+            this.Partition__DecryptageBuffer(this.password, "");
+        }
+
+        private void Partition__DecryptageBuffer(string password, string mascage_clef)
+        {
+            mascage_clef = this.GetHachageClef(password);
+            long modulo = this.Partition__lg_buf1 / 1000000;
+
+            string astr = "";
+            string astr2 = "";
+            for (int i = password.Length - 1; i >= 0; i--)
+            {
+                astr2 = astr2 + password[i];
+            }
+            astr += password;
+            for (int i = 0; i < password.Length; i++)
+            {
+                astr = astr + astr2[i];
+                astr = astr + password[i];
+            }
+            astr += astr2;
+            if (astr.Length == mascage_clef.Length)
+            {
+                astr = astr + astr[6];
+                astr = astr + astr[5];
+                astr = astr + astr[3];
+            }
+            int cpt = 0;
+            while (astr.Length < 10000)
+            {
+                astr += astr;
+                astr = astr + astr[cpt];
+                cpt++;
+                if (cpt > astr.Length)
+                {
+                    cpt = 2;
+                }
+            }
+            string str_hach = Hachage(astr, astr.Length);
+
+            byte bt_astr = 0;
+            byte bt_hach = 0;
+
+            int hach_position_est = 0;
+            int lg_hach = str_hach.Length;
+
+            this.maximum_progress2 = Convert.ToInt32(this.Partition__lg_buf1);
+            for (long i = 13; i < this.Partition__lg_buf1; i++)
+            {
+                bt_astr = this.Partition__buf1[i];
+                bt_hach = Convert.ToByte(str_hach[hach_position_est]);
+                this.Partition__buf1[i] = Convert.ToByte(bt_astr ^ bt_hach);
+                hach_position_est++;
+                if (hach_position_est >= lg_hach) hach_position_est = 0;
+                if ((i - this.progress2) > modulo)
+                {
+                    this.progress2 = Convert.ToInt32(i);
+                    this.MajVue();
+                }
+                
+            }
+
+            if (this.sign.ok == true)
+            {
+                hach_position_est = 0;
+                this.progress2 = 0;
+                
+                for (long i = 13; i < this.Partition__lg_buf1; i++)
+                {
+                    this.Partition__buf1[i] = Convert.ToByte(this.Partition__buf1[i] ^ this.sign.str_sign[hach_position_est]);
+                    hach_position_est++;
+                    if (hach_position_est >= this.sign.str_sign.Length) hach_position_est = 0;
+                    if ((i - this.progress2) > modulo)
+                    {
+                        this.progress2 = Convert.ToInt32(i);
+                        this.MajVue();
+                    }
+
+                }
+
+            }
+
+
+        }
+
+        private void MajVue()
+        {
+            Application.DoEvents();
+        }
+
+        private string TestValiditeFichier(string fileName)
+        {
+            if (File.Exists(fileName) == false) return "NO_ENCRYPTED_FILE_FOUND";
+            string itemValue = "";
+            try
+            {
+                using (FileStream fs = File.Open(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    for (int i = 0; i < 13; i++)
+                    {
+                        itemValue = itemValue + Convert.ToChar(fs.ReadByte());
+                    }
+                    fs.Close();
+                    if (itemValue != "WNS1020meFile")
+                    {
+                        return "WRONG_HEADER";
+                    }
+
+                }
+            }
+            catch (Exception)
+            {
+                return "NO_READ_ACCESS_RIGHT";
+            }
+            return "OK";
+        }
+
+        private bool Partition__SetTailleBuffer(long taille)
+        {
+            this.Partition__lg_buf1 = taille;
+            this.Partition__point_buf1 = 0;
+            
+            bool reussite = false;
+            try
+            {
+                this.Partition__buf1 = new byte[taille];
+                reussite = true;
+
+            }
+            catch (Exception)
+            {
+                reussite = false;
+            }
+
+
+            return reussite;
+        }
+
+        private bool VerrificationPasword(){
+
+            
+            long pointeur_base1;
+            string chaine_debut = this.borne_liste_dossiers;
+
+            pointeur_base1 = this.FindSeparateur(0, chaine_debut);
+
+            if (pointeur_base1 == 0) return false;
+
+            pointeur_base1 += chaine_debut.Length;
+
+            long fin_borne = this.FindSeparateur(pointeur_base1, chaine_debut);
+
+            if (fin_borne == 0) return false;
+
+            return true;
+
+        }
+
+        private long FindSeparateur(long start, string separateur)
+        {
+
+            for (long i = start; i < this.Partition__lg_buf1 - separateur.Length; i++)
+            {
+                bool trouve = true;
+                for (int j = 0; j < separateur.Length; j++)
+                {
+                    if (this.Partition__buf1[i + j] != separateur[j])
+                    {
+                        trouve = false;
+                        break;
+                    }
+                }
+
+                if (trouve) return i;
+            }
+
+            return 0;
+        }
+
+        private string GetStringEntreSeparateurs(long start, string sep1, string sep2)
+        {
+            long debut = this.FindSeparateur(start, sep1) + sep1.Length;
+            long fin = this.FindSeparateur(debut, sep2);
+            string chaine = "";
+            for (long i = debut; i < fin; i++)
+            {
+                chaine = chaine + Convert.ToChar(this.Partition__buf1[i]);
+            }
+            return chaine;
+        }
+
+        private string GetEnteteComplete()
+        {
+            
+            string chaine = "";
+            long fin=this.FindSeparateur(0,this.borne_liste_dossiers);
+            for (long i = 0; i < fin; i++)
+            {
+                chaine = chaine + Convert.ToChar(this.Partition__buf1[i]);
+            }
+           
+            return chaine;
+        }
+
+        private string GetListeDossiers()
+        {
+            string chaine = GetStringEntreSeparateurs(0,this.borne_liste_dossiers,this.borne_liste_dossiers);
+            return chaine;
+        }
+
+        private string ModificationNomDossier(string nm_dos)
+        {
+            nm_dos = nm_dos.Replace(this.path_origine, this.nm_dossier_extration);
+            return nm_dos;
+        }
+
+        private string CreationDesDossiers(string name_dossier)
+        {
+            string chaine = GetListeDossiers();
+            string sep = this.separateur_dossiers;
+            chaine = chaine.Replace(sep, "*");
+            string ret = "";
+            this.path_origine = GetPathLePlusCourDansListeDossiers(chaine);
+            string nm_dos = "";
+            for (int i = 0; i < chaine.Length; i++)
+            {
+                if (chaine[i] != '*')
+                {
+                    nm_dos = nm_dos + chaine[i];
+                }
+                else
+                {
+                    ret = this.CreationRepertoire(this.ModificationNomDossier(nm_dos));
+                    nm_dos="";
+                    if (ret != "OK") return "ERROR_CREATE_DIRECTORY";
+                }
+            }
+            return "OK";
+        }
+
+        private string CreationRepertoire(string path)
+        {
+            try
+            {
+                if (Directory.Exists(path))
+                {
+                    return "OK";
+                }
+                Directory.CreateDirectory(path);
+            }
+            catch (Exception)
+            {
+                return "ERROR_CREATE_DIRECTORY";
+            }
+            return "OK";
+        }
+
+        private int GetNbFichier()
+        {
+            string sep = this.separateur_fichiers;
+            int cpt=0;
+            long pointeur = 0;
+            while (true)
+            {
+                pointeur = this.FindSeparateur(pointeur + 1, sep);
+                if (pointeur == 0) break;
+                cpt++;
+            }
+            return cpt;
+        }
+
+        private string CreationDesFichiers()
+        {
+            this.text_progress2 = this.res.GetRessource(105);
+            this.progress2 = 0;
+            this.maximum_progress2 = Convert.ToInt32(this.Partition__lg_buf1);
+            this.MajVue();
+            long pointeur_file = 0;
+            long pointeur_fichier_base=0;
+            long pointeur_fichier_fin=0;
+            string borne=this.borne_liste_dossiers;
+            pointeur_fichier_base = this.FindSeparateur(pointeur_file, borne);
+            pointeur_fichier_base = this.FindSeparateur(pointeur_fichier_base + this.separateur_fichiers.Length, borne);
+            if (pointeur_fichier_base == 0) return "OK";
+
+
+            while (true)
+            {
+                pointeur_fichier_fin = this.FindSeparateur(pointeur_fichier_base + this.separateur_fichiers.Length, separateur_fichiers);
+                if (pointeur_fichier_fin == 0) return "OK";
+                if (this.CreationUnFichier(pointeur_fichier_base, pointeur_fichier_fin) != "OK") return "ERROR_CREATE_FILE";
+                pointeur_fichier_base = pointeur_fichier_fin;
+
+            }
+        }
+
+        private string CreationUnFichier(long pointeur_fichier_base, long pointeur_fichier_fin)
+        {
+            pointeur_fichier_base += this.separateur_fichiers.Length;
+            long cpt = 0;
+            string nm_fil = "";
+            string datecrea = "";
+            string datemodif="";
+            string datelecture="";
+            string taille = "";
+            string attribut = "";
+            long pointeur1 = 0;
+            long pointeur2 = 0;
+            long pointeur3 = 0;
+            long pointeur4 = 0;
+            long pointeur5 = 0;
+            long pointeur6 = 0;
+
+            pointeur1 = this.FindSeparateur(pointeur_fichier_base, this.separateur_elements_fichiers);
+            pointeur2 = this.FindSeparateur(pointeur1 + 1, this.separateur_elements_fichiers);
+            pointeur3 = this.FindSeparateur(pointeur2 + 1, this.separateur_elements_fichiers);
+            pointeur4 = this.FindSeparateur(pointeur3 + 1, this.separateur_elements_fichiers);
+            pointeur5 = this.FindSeparateur(pointeur4 + 1, this.separateur_elements_fichiers);
+            pointeur6 = this.FindSeparateur(pointeur5 + 1, this.separateur_elements_fichiers);
+          
+
+            for (cpt = pointeur_fichier_base; cpt < pointeur1; cpt++)
+            {
+                nm_fil = nm_fil + Convert.ToChar(this.Partition__buf1[cpt]);
+            }
+            nm_fil = this.ModificationNomDossier(nm_fil);
+            this.text_progress3 = nm_fil;
+            this.MajVue();
+            cpt = pointeur1 + this.separateur_elements_fichiers.Length;
+            for (; cpt < pointeur2; cpt++)
+            {
+                datecrea = datecrea + Convert.ToChar(this.Partition__buf1[cpt]);
+            }
+            cpt = pointeur2 + this.separateur_elements_fichiers.Length;
+            for (; cpt < pointeur3; cpt++)
+            {
+                datemodif = datemodif + Convert.ToChar(this.Partition__buf1[cpt]);
+            }
+            cpt = pointeur3 + this.separateur_elements_fichiers.Length;
+            for (; cpt < pointeur4; cpt++)
+            {
+                datelecture = datelecture + Convert.ToChar(this.Partition__buf1[cpt]);
+            }
+            cpt = pointeur4 + this.separateur_elements_fichiers.Length;
+            for (; cpt < pointeur5; cpt++)
+            {
+                taille = taille + Convert.ToChar(this.Partition__buf1[cpt]);
+            }
+            cpt = pointeur5 + this.separateur_elements_fichiers.Length;
+            for (; cpt < pointeur6; cpt++)
+            {
+                attribut = attribut + Convert.ToChar(this.Partition__buf1[cpt]);
+            }
+            
+
+
+        // pour creer le fichier
+            try
+            {                
+                using (FileStream fs = File.Open(nm_fil, FileMode.Create, FileAccess.ReadWrite))
+                {
+                    fs.Close();
+                    File.Delete(nm_fil);
+                }
+            }
+            catch (Exception)
+            {
+                return "ERROR_CREATE_FILE";
+            }
+
+            Stream stream2 = File.Open(nm_fil, FileMode.OpenOrCreate);
+            long tai_exacte = 0;
+            stream2.SetLength(tai_exacte);
+            long cpt2=0;
+            const long MB = 1000000;
+            
+            long cpt1 = 0;
+
+            long modulo = (pointeur_fichier_fin - pointeur6 + this.separateur_elements_fichiers.Length) / MB;
+
+            long modulo_prog2=this.Partition__lg_buf1/MB;
+            this.progress3 = 0;
+            this.maximun_progress3 = Convert.ToInt32(pointeur_fichier_fin - pointeur6 + this.separateur_elements_fichiers.Length);
+            this.MajVue();
+            cpt = pointeur6 + this.separateur_elements_fichiers.Length;
+            for (; cpt < pointeur_fichier_fin; cpt++)
+            {
+                byte ajout = Convert.ToByte(this.Partition__buf1[cpt]);
+                stream2.WriteByte(ajout);
+                this.progress3++;
+                cpt2++;
+                if (cpt2 >= modulo)
+                {
+                    cpt2 = 0;
+                    this.MajVue();
+                }
+
+                this.progress2 ++;
+                cpt1++;
+                if (cpt1 >= modulo_prog2)
+                {
+                    cpt1 = 0;
+                    this.MajVue();
+                }
+
+
+            }
+            stream2.Close();
+
+
+            if (attribut == "normal")File.SetAttributes(nm_fil, FileAttributes.Normal);
+            if (attribut == "readOnly")File.SetAttributes(nm_fil, FileAttributes.ReadOnly);
+            if (attribut == "hidden")File.SetAttributes(nm_fil, FileAttributes.Hidden);
+            if (attribut == "system")File.SetAttributes(nm_fil, FileAttributes.System);
+            if (attribut == "directory")File.SetAttributes(nm_fil, FileAttributes.Directory);
+            if (attribut == "archive")File.SetAttributes(nm_fil, FileAttributes.Archive);
+
+            try
+            {
+                File.SetCreationTimeUtc(nm_fil, Convert.ToDateTime(datecrea));
+            }
+            catch (Exception) { }
+            try
+            {
+                File.SetLastWriteTimeUtc(nm_fil, Convert.ToDateTime(datemodif));                
+            }
+            catch (Exception) { }
+            try
+            {
+                File.SetLastAccessTimeUtc(nm_fil, Convert.ToDateTime(datelecture));
+            }
+            catch (Exception) { }
+
+            return "OK";
+        }
+
+        private void SuppressionDossierVerrouille(string path)
+        {
+            try
+            {
+                File.Delete(path);
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        private void CreationCodeWinSesameDat()
+        {
+            string dec = "WNS1020___$:rf$eagm*a($e^t*($'t'^g*zae$^gma*'($^g:*$^reag*q$^rehgl*q$re^hl*qe$r^hl";
+            string cle = this.password.Remove(this.password.Length-6)+"<87689262864864865555>"+this.copie_nom_fichier_signature+"<87689262864864865555>";
+            dec += this.CryptagePassword(cle);
+            dec += "oitgbvj'çà_(gIU8998H\tzjchp\tz_çuàçze_cjé\t$ù!$^cez$^cx$ùd$xù$zeùcx$ze";
+            this.code_winsesame_dat = dec;
+        }
+
+        public string GetCodeWinSesame()
+        {
+            return this.code_winsesame_dat;
+        }
+
+        private void CreationFichierDat(string path)
+        {
+        }
+
+        private string CryptagePassword(string pass)
+        {
+            string p1 = "";
+            string resultat = "";
+            byte bt1 = 0;
+            int cpt = 0;
+                        
+            for (cpt = 0; cpt < pass.Length; cpt++)
+            {
+                p1 = p1 + pass[pass.Length - 1 - cpt];
+            }
+
+            for (cpt = 0; cpt < pass.Length; cpt++)
+            {
+                bt1 = Convert.ToByte(p1[cpt]);
+                bt1 += (byte)127;
+                resultat = resultat + Convert.ToChar(bt1);
+            }
+
+            return resultat;
+        }
+
+        private bool VerrificationEspaceDisque(string path)
+        {
+            this.ModificationNomDossier(path);
+            if (path[0] < 'A' || path[0] > 'Z' || path[1] != ':' || path[2] != '\\')
+            {
+                return true;
+            }
+            string drive = "";
+            drive = drive + path[0];
+            drive = drive + path[1];
+            drive = drive + path[2];
+            DriveInfo di = new DriveInfo(path);
+            
+            if (di.TotalFreeSpace > (this.Partition__lg_buf1 + 10000) ) return true;
+            
+            return false;
+        }
+
+        private string GetPathDeRemplacement(string path_d_origine)
+        {
+            SaveFileDialog openFileDialog = new SaveFileDialog();
+            openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            openFileDialog.Filter = "blank_mark (*.mkses)|*.mkses";
+            openFileDialog.FilterIndex = 2;
+            openFileDialog.DefaultExt = "mkses";
+            openFileDialog.FileName = "blank.mkses";
+
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
+            {
+                    string dummyFileName = openFileDialog.FileName;
+                    FileInfo fi = new FileInfo(dummyFileName);
+
+                    return fi.DirectoryName;
+            }
+            return "no_directory_selected";
+        }
+
+        private string GetPathLePlusCourDansListeDossiers(string liste_dossiers)
+        {
+            int lgmin = 1000000;
+            string path_min="";
+            string path = "";
+            for (int i = 0; i < liste_dossiers.Length; i++)
+            {
+                if (liste_dossiers[i] != '*')
+                {
+                    path = path + liste_dossiers[i];
+                }
+                else
+                {
+                    if (path.Length < lgmin)
+                    {
+                        path_min = path;
+                        lgmin = path_min.Length;
+                    }
+                    path = "";
+                }
+            }
+            
+            return path_min;
+        }
+
+        private string GetHachageClef(string password)
+        {
+            string ret = Convert.ToString(Math.Round((double)Math.PI,15)) + Convert.ToString(Math.Round((double)Math.E,15));
+            return ret;
+        }
+
+        private static string Hachage(string str, long size)
+        {
+            int cpt = 0;
+            if (str.Length < size)
+            {
+                cpt = 0;
+                while (str.Length < size)
+                {
+                    str = str + str[cpt];
+                    cpt++;
+                    if (cpt >= str.Length) cpt = 0;
+                }
+            }
+
+
+            if (str.Length > size)
+            {
+                byte[] tabl1 = new byte[size];
+                int ci = 0;
+                for (int i = 0; i < str.Length; i++)
+                {
+                    int result = (Convert.ToByte(str[i]) + Convert.ToByte(tabl1[ci])) / 2;
+                    tabl1[ci] = Convert.ToByte(result);
+                    ci++;
+                    if (ci >= size) ci = 0;
+                }
+                str = "";
+                for (int i = 0; i < size; i++)
+                {
+                    str = str + Convert.ToChar(tabl1[i]);
+                }
+
+            }
+            
+
+
+            long hach1 = 0;
+            for (int i = 0; i < str.Length; i++)
+            {
+                hach1 += (int)str[i];
+            }
+
+            // creation du chaffrange
+            string hach = Convert.ToString(hach1);
+            for (int i = 1; i < 6; i++)
+            {
+                hach += Convert.ToString(Math.Round(Math.Log10(hach1 / i), 10));
+                hach += Convert.ToString(Math.Round(Math.Log(hach1 / i), 10));
+            }
+            hach = hach.Replace(".", "");
+
+            string stcds = "";
+            for (int i = 0; i < hach.Length; i++)
+            {
+                if (hach[i] == '0') stcds = stcds + Convert.ToChar('@');
+                if (hach[i] == '1') stcds = stcds + Convert.ToChar('+');
+                if (hach[i] == '2') stcds = stcds + Convert.ToChar('A');
+                if (hach[i] == '3') stcds = stcds + Convert.ToChar('h');
+                if (hach[i] == '4') stcds = stcds + Convert.ToChar('=');
+                if (hach[i] == '5') stcds = stcds + Convert.ToChar('z');
+                if (hach[i] == '6') stcds = stcds + Convert.ToChar('7');
+                if (hach[i] == '7') stcds = stcds + Convert.ToChar('$');
+                if (hach[i] == '8') stcds = stcds + Convert.ToChar('£');
+                if (hach[i] == '9') stcds = stcds + Convert.ToChar('W');
+            }
+            hach = stcds;
+
+
+            string ret = "";
+            int cstc = 0;
+
+            for (int i = 0; i < str.Length; i++)
+            {
+                if (cstc >= hach.Length) cstc = 0;
+                int res = ((Convert.ToByte(str[i]) ^ Convert.ToByte(hach[cstc])));
+                if (res != 0)
+                {
+                    ret = ret + Convert.ToChar(res);
+                }
+                else
+                {
+                    ret = ret + '_';
+                }
+                cstc++;
+            }
+
+
+            return ret;
+        }
+    }
+}

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using WNSResources;
+using WNS1020;
 
 namespace WNS00000
 {

@@ -1083,7 +1083,7 @@ namespace WNS1020
         #endregion
     }
 
-    class ConvertFileStatus
+    public class ConvertFileStatus
     {
         public string separateur = "<784090_320825>";
 
@@ -1179,7 +1179,7 @@ namespace WNS1020
         }
     }
 
-    class ScanFich
+    public class ScanFich
     {
         public string separateur_dossiers;
         public string tb_aloc;

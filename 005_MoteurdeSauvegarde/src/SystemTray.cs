@@ -1,0 +1,65 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Moteur_de_Sauvegarde
+{
+    /// <summary>
+    /// Icone de la zone de notification du moteur : un NotifyIcon dont l'image passe en boucle
+    /// d'un fichier d'icone a l'autre de la liste donnee par SetIconRange.
+    /// </summary>
+    class SystemTray
+    {
+        private NotifyIcon notifyIcon;
+        private Timer timer;
+        private object[] iconRange = new object[0];
+        private int iconIndex;
+
+        public SystemTray(string texte, Icon icone, bool visible)
+        {
+            notifyIcon = new NotifyIcon();
+            notifyIcon.Text = texte;
+            notifyIcon.Icon = icone;
+            notifyIcon.Visible = visible;
+            timer = new Timer();
+            timer.Tick += new EventHandler(this.timer_Tick);
+        }
+
+        // chemins des fichiers d'icone montres tour a tour
+        public void SetIconRange(object[] range)
+        {
+            iconRange = range;
+            iconIndex = 0;
+        }
+
+        public void SetContextMenuOrStrip(ContextMenuStrip menu)
+        {
+            notifyIcon.ContextMenuStrip = menu;
+        }
+
+        public ContextMenuStrip ContextMenuStrip
+        {
+            get { return notifyIcon.ContextMenuStrip; }
+        }
+
+        public bool Visible
+        {
+            get { return notifyIcon.Visible; }
+            set { notifyIcon.Visible = value; }
+        }
+
+        public void StartAnimation(int millisecondes)
+        {
+            timer.Interval = millisecondes;
+            timer_Tick(this, EventArgs.Empty);
+            timer.Start();
+        }
+
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            if (iconRange.Length == 0) return;
+            notifyIcon.Icon = new Icon(Convert.ToString(iconRange[iconIndex]));
+            iconIndex = (iconIndex + 1) % iconRange.Length;
+        }
+    }
+}

@@ -45,6 +45,7 @@ namespace PrideVik
                     strOut += sreader.ReadLine();
                     strOut += cr;
                 }
+                sreader.Close();
             }
             catch (WebException)
             {

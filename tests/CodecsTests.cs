@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using WNS00000;
+using WNS1020;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Les deux formats de dossier verrouille. Les codeurs appellent Application.DoEvents : ces tests
+    /// demandent l'affichage de la commande de test.
+    /// </summary>
+    public class CodecsTests
+    {
+        const int code_autorisation = 1139030826;
+
+        static string Arbre()
+        {
+            string dossier = Path.Combine(Outils.Dossier(), "dossier");
+            File.WriteAllText(Outils.Fichier(dossier, "a.txt", 0), "premier fichier");
+            Outils.Fichier(dossier, "sous/b.bin", 3000);
+            Outils.Fichier(dossier, "sous/profond/c.bin", 10);
+            return dossier;
+        }
+
+        static string[] Contenu(string dossier)
+        {
+            return Directory.GetFiles(dossier, "*", SearchOption.AllDirectories).OrderBy(f => f)
+                .Select(f => f.Substring(dossier.Length) + ":" + string.Join(",", File.ReadAllBytes(f))).ToArray();
+        }
+
+        [Fact]
+        public void WNS1020_verrouille_puis_deverrouille_une_arborescence()
+        {
+            string dossier = Arbre();
+            string[] avant = Contenu(dossier);
+
+            Assert.Equal("OK", new CodeurWNS1020().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, code_autorisation, "EN"));
+            Assert.False(Directory.Exists(dossier));
+            Assert.True(File.Exists(dossier + ".wses"));
+
+            Assert.Equal("ERROR_PASSWORD", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "autre", "0", "", true, false, "EN"));
+            Assert.Equal("OK", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "EN"));
+            Assert.Equal(avant, Contenu(dossier));
+            Assert.False(File.Exists(dossier + ".wses"));
+        }
+
+        [Fact]
+        public void WNS1020_avec_fichier_cle_demande_le_meme_fichier()
+        {
+            string dossier = Arbre();
+            string[] avant = Contenu(dossier);
+            string cle = Outils.Fichier(Outils.Dossier(), "cle.bin", 500);
+
+            Assert.Equal("OK", new CodeurWNS1020().VerrouillageDossier(dossier, "secret", "0", cle, true, 0, 0, code_autorisation, "FR"));
+
+            Assert.Equal("ERROR_PASSWORD", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "FR"));
+            Assert.Equal("OK", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", cle, true, false, "FR"));
+            Assert.Equal(avant, Contenu(dossier));
+        }
+
+        [Fact]
+        public void WNS1020_refuse_sans_autorisation_sans_dossier_ou_avec_un_wses_dedans()
+        {
+            string dossier = Arbre();
+            Assert.Equal("NOT_ALLOWED", new CodeurWNS1020().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, 1, "EN"));
+            Assert.Equal("DIRECTORY_NO_EXIST", new CodeurWNS1020().VerrouillageDossier(dossier + "_absent", "secret", "0", "", true, 0, 0, code_autorisation, "EN"));
+
+            File.WriteAllText(Path.Combine(dossier, "sous", "ancien.wses"), "x");
+            Assert.Equal("PROTECTED_FOLDER_FOUND", new CodeurWNS1020().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, code_autorisation, "EN"));
+            Assert.True(Directory.Exists(dossier));
+            Assert.False(File.Exists(dossier + ".wses"));
+        }
+
+        [Theory]
+        [InlineData("TripleDES")]
+        [InlineData("DES")]
+        [InlineData("AES")]
+        public void WNS00000_verrouille_puis_deverrouille_une_arborescence(string protocole)
+        {
+            string dossier = Arbre();
+            string[] avant = Contenu(dossier);
+
+            Assert.Equal("OK", new CodeurWN00000().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, code_autorisation, "EN", protocole));
+            Assert.False(Directory.Exists(dossier));
+
+            Assert.Equal("ERROR_PASSWORD", new DecodeurWNS00000().DeverrouillageDossier(dossier + ".wses", "autre", "0", "", true, false, "EN", protocole));
+            Assert.Equal("OK", new DecodeurWNS00000().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "EN", protocole));
+            Assert.Equal(avant, Contenu(dossier));
+            Assert.False(File.Exists(dossier + ".wses"));
+        }
+    }
+}

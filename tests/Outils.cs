@@ -1,0 +1,117 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using QuaneBex;
+using Xunit;
+
+// Les tests partagent le registre et les dossiers de donnees de l'utilisateur : un a la fois.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Aides communes : dossiers de travail, registre, programmes lances et fenetres pilotees.
+    /// </summary>
+    static class Outils
+    {
+        static readonly string racine = Path.GetFullPath(Path.Combine(
+            AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+
+        public static string Programme(string chemin)
+        {
+            return Path.Combine(racine, chemin);
+        }
+
+        public static string Dossier()
+        {
+            string d = Path.Combine(Path.GetTempPath(), "essais", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(d);
+            return d;
+        }
+
+        public static string Fichier(string dossier, string nom, int taille)
+        {
+            string f = Path.Combine(dossier, nom);
+            Directory.CreateDirectory(Path.GetDirectoryName(f));
+            byte[] octets = new byte[taille];
+            new Random(taille).NextBytes(octets);
+            File.WriteAllBytes(f, octets);
+            return f;
+        }
+
+        public static void Reg(string clef, string nom, string valeur)
+        {
+            new CRegistre().EcritureUtilisateur(clef, nom, valeur);
+        }
+
+        public static string Reg(string clef, string nom)
+        {
+            return new CRegistre().LectureUtilisateur(clef, nom);
+        }
+
+        public static bool Attendre(Func<bool> condition, int secondes)
+        {
+            Stopwatch chrono = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (chrono.Elapsed.TotalSeconds > secondes) return false;
+                Thread.Sleep(200);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Lance un programme de la solution avec Mono, sur l'affichage et les reglages des tests.
+        /// </summary>
+        public static Process Lancer(string exe, string arguments = "")
+        {
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Programme(exe) + "\" " + arguments);
+            psi.UseShellExecute = false;
+            return Process.Start(psi);
+        }
+
+        /// <summary>
+        /// Pendant une fenetre modale, appelle action sur chaque fenetre ouverte toutes les 100 ms,
+        /// comme le ferait la personne devant l'ecran.
+        /// </summary>
+        public static System.Windows.Forms.Timer Automate(Action<Form> action)
+        {
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+            t.Interval = 100;
+            t.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) action(f);
+            };
+            t.Start();
+            return t;
+        }
+
+        public static void Cliquer(Form f, string bouton)
+        {
+            ((Button)f.Controls[bouton]).PerformClick();
+        }
+
+        public static bool EstBoiteDeMessage(Form f)
+        {
+            return f.GetType().Name == "MessageBoxForm";
+        }
+
+        public static object Champ(object o, string nom)
+        {
+            return o.GetType().GetField(nom, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+        }
+
+        public static void Champ(object o, string nom, object valeur)
+        {
+            o.GetType().GetField(nom, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, valeur);
+        }
+
+        public static object Appel(object o, string nom, params object[] arguments)
+        {
+            return o.GetType().GetMethod(nom, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, arguments);
+        }
+    }
+}

@@ -66,11 +66,24 @@ namespace Tests
         /// <summary>
         /// Lance un programme de la solution avec Mono, sur l'affichage et les reglages des tests.
         /// </summary>
-        public static Process Lancer(string exe, string arguments = "")
+        public static Process Lancer(string exe, string mono_path = "")
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Programme(exe) + "\" " + arguments);
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Programme(exe) + "\"");
             psi.UseShellExecute = false;
+            if (mono_path != "") psi.EnvironmentVariables["MONO_PATH"] = mono_path;
             return Process.Start(psi);
+        }
+
+        /// <summary>
+        /// Une commande du systeme, attendue jusqu'a sa fin ; rend son code de sortie.
+        /// </summary>
+        public static int Commande(string programme, string arguments)
+        {
+            ProcessStartInfo psi = new ProcessStartInfo(programme, arguments);
+            psi.UseShellExecute = false;
+            Process p = Process.Start(psi);
+            p.WaitForExit();
+            return p.ExitCode;
         }
 
         /// <summary>

@@ -102,9 +102,14 @@ namespace Tests
             return t;
         }
 
+        /// <summary>
+        /// Le clic est poste : la minuterie de l'automate reste libre pendant les fenetres qu'il ouvre.
+        /// </summary>
         public static void Cliquer(Form f, string bouton)
         {
-            ((Button)f.Controls[bouton]).PerformClick();
+            Button b = (Button)f.Controls[bouton];
+            b.Enabled = false;
+            f.BeginInvoke((MethodInvoker)(() => { b.Enabled = true; b.PerformClick(); }));
         }
 
         public static bool EstBoiteDeMessage(Form f)

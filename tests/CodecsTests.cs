@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using WNS00000;
 using WNS1020;
 using Xunit;
@@ -23,17 +22,11 @@ namespace Tests
             return dossier;
         }
 
-        static string[] Contenu(string dossier)
-        {
-            return Directory.GetFiles(dossier, "*", SearchOption.AllDirectories).OrderBy(f => f)
-                .Select(f => f.Substring(dossier.Length) + ":" + string.Join(",", File.ReadAllBytes(f))).ToArray();
-        }
-
         [Fact]
         public void WNS1020_verrouille_puis_deverrouille_une_arborescence()
         {
             string dossier = Arbre();
-            string[] avant = Contenu(dossier);
+            string[] avant = Outils.Contenu(dossier);
 
             Assert.Equal("OK", new CodeurWNS1020().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, code_autorisation, "EN"));
             Assert.False(Directory.Exists(dossier));
@@ -41,7 +34,7 @@ namespace Tests
 
             Assert.Equal("ERROR_PASSWORD", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "autre", "0", "", true, false, "EN"));
             Assert.Equal("OK", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "EN"));
-            Assert.Equal(avant, Contenu(dossier));
+            Assert.Equal(avant, Outils.Contenu(dossier));
             Assert.False(File.Exists(dossier + ".wses"));
         }
 
@@ -49,14 +42,14 @@ namespace Tests
         public void WNS1020_avec_fichier_cle_demande_le_meme_fichier()
         {
             string dossier = Arbre();
-            string[] avant = Contenu(dossier);
+            string[] avant = Outils.Contenu(dossier);
             string cle = Outils.Fichier(Outils.Dossier(), "cle.bin", 500);
 
             Assert.Equal("OK", new CodeurWNS1020().VerrouillageDossier(dossier, "secret", "0", cle, true, 0, 0, code_autorisation, "FR"));
 
             Assert.Equal("ERROR_PASSWORD", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "FR"));
             Assert.Equal("OK", new DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", cle, true, false, "FR"));
-            Assert.Equal(avant, Contenu(dossier));
+            Assert.Equal(avant, Outils.Contenu(dossier));
         }
 
         [Fact]
@@ -79,14 +72,14 @@ namespace Tests
         public void WNS00000_verrouille_puis_deverrouille_une_arborescence(string protocole)
         {
             string dossier = Arbre();
-            string[] avant = Contenu(dossier);
+            string[] avant = Outils.Contenu(dossier);
 
             Assert.Equal("OK", new CodeurWN00000().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, code_autorisation, "EN", protocole));
             Assert.False(Directory.Exists(dossier));
 
             Assert.Equal("ERROR_PASSWORD", new DecodeurWNS00000().DeverrouillageDossier(dossier + ".wses", "autre", "0", "", true, false, "EN", protocole));
             Assert.Equal("OK", new DecodeurWNS00000().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "EN", protocole));
-            Assert.Equal(avant, Contenu(dossier));
+            Assert.Equal(avant, Outils.Contenu(dossier));
             Assert.False(File.Exists(dossier + ".wses"));
         }
     }

@@ -42,6 +42,15 @@ namespace Tests
             return f;
         }
 
+        /// <summary>
+        /// Chaque fichier d'une arborescence, avec son chemin relatif et ses octets.
+        /// </summary>
+        public static string[] Contenu(string dossier)
+        {
+            return Directory.GetFiles(dossier, "*", SearchOption.AllDirectories).OrderBy(f => f)
+                .Select(f => f.Substring(dossier.Length) + ":" + string.Join(",", File.ReadAllBytes(f))).ToArray();
+        }
+
         public static void Reg(string clef, string nom, string valeur)
         {
             new CRegistre().EcritureUtilisateur(clef, nom, valeur);
@@ -107,9 +116,7 @@ namespace Tests
         /// </summary>
         public static void Cliquer(Form f, string bouton)
         {
-            Button b = (Button)f.Controls[bouton];
-            b.Enabled = false;
-            f.BeginInvoke((MethodInvoker)(() => { b.Enabled = true; b.PerformClick(); }));
+            f.BeginInvoke((MethodInvoker)((Button)f.Controls[bouton]).PerformClick);
         }
 
         public static bool EstBoiteDeMessage(Form f)

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using WinSesame;
 using Xunit;
@@ -16,19 +15,13 @@ namespace Tests
 
         static void Reg(string nom, string valeur) { Outils.Reg("WinSesame10", nom, valeur); }
 
-        static string[] Contenu(string dossier)
-        {
-            return Directory.GetFiles(dossier, "*", SearchOption.AllDirectories).OrderBy(f => f)
-                .Select(f => f.Substring(dossier.Length) + ":" + string.Join(",", File.ReadAllBytes(f))).ToArray();
-        }
-
         [Fact]
         public void Le_verrouillage_automatique_verrouille_les_dossiers_de_la_liste()
         {
             string dossier = Path.Combine(Outils.Dossier(), "ouvert");
             Outils.Fichier(dossier, "a.txt", 100);
             Outils.Fichier(dossier, "sous/b.bin", 2000);
-            string[] avant = Contenu(dossier);
+            string[] avant = Outils.Contenu(dossier);
             Reg("language", "FR");
             Reg("memo_unlocked", dossier + "_absent*" + dossier + "*");
             Outils.Reg("WinSesame", "dossiers_ouverts", "ancienne liste");
@@ -49,7 +42,7 @@ namespace Tests
             Assert.Equal("", Outils.Reg("WinSesame10", "memo_unlocked"));
             Assert.Equal("", Outils.Reg("WinSesame", "dossiers_ouverts"));
             Assert.Equal("OK", new WNS1020.DecodeurWNS1020().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "FR"));
-            Assert.Equal(avant, Contenu(dossier));
+            Assert.Equal(avant, Outils.Contenu(dossier));
         }
 
         [Fact]

@@ -171,7 +171,7 @@ namespace WinSesame
                 }
                 if (!demo_ok)
                 {
-                    MessageBox.Show(res.GetRessource(5), this.Text);
+                    MessageBox.Show(res.GetRessource(4), this.Text);
                     this.Close();
                     return;
                 }

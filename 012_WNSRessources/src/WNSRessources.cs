@@ -25,11 +25,8 @@ namespace WNSResources
             if (language == "FR")
             {
                 for (int a = 0; a < nb_ressources; a++) { buf[a] = ""; }
-                buf[1] = "FR";
-                buf[2] = "Français";
                 buf[3] = "Mot de passe :";
-                buf[4] = "Verrouiller";
-                buf[5] = "Version de démonstration : ce dossier dépasse les limites (moins de 1 Mo, 5 fichiers au plus, moins de 100 Ko par fichier).";
+                buf[4] = "Version de démonstration : ce dossier dépasse les limites (moins de 1 Mo, 5 fichiers au plus, moins de 100 Ko par fichier).";
                 buf[12] = "Chargement des fichiers...";
                 buf[13] = "Codage en cours...";
                 buf[15] = "Accès impossible aux fichiers";
@@ -51,11 +48,8 @@ namespace WNSResources
             if (language == "EN")
             {
                 for (int a = 0; a < nb_ressources; a++) { buf[a] = ""; }
-                buf[1] = "EN";
-                buf[2] = "English";
                 buf[3] = "Password:";
-                buf[4] = "Lock";
-                buf[5] = "Demo version: this folder is over the limits (under 1 MB, at most 5 files, under 100 KB per file).";
+                buf[4] = "Demo version: this folder is over the limits (under 1 MB, at most 5 files, under 100 KB per file).";
                 buf[12] = "Loading the files...";
                 buf[13] = "Encoding...";
                 buf[15] = "The files cannot be accessed";

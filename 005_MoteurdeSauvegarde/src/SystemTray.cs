@@ -12,7 +12,7 @@ namespace Moteur_de_Sauvegarde
     {
         private NotifyIcon notifyIcon;
         private Timer timer;
-        private object[] iconRange = new object[0];
+        private Icon[] icones;
         private int iconIndex;
 
         public SystemTray(string texte, Icon icone, bool visible)
@@ -25,10 +25,14 @@ namespace Moteur_de_Sauvegarde
             timer.Tick += new EventHandler(this.timer_Tick);
         }
 
-        // chemins des fichiers d'icone montres tour a tour
+        // chemins des fichiers d'icone montres tour a tour, lus une fois
         public void SetIconRange(object[] range)
         {
-            iconRange = range;
+            icones = new Icon[range.Length];
+            for (int i = 0; i < range.Length; i++)
+            {
+                icones[i] = new Icon(Convert.ToString(range[i]));
+            }
             iconIndex = 0;
         }
 
@@ -57,9 +61,8 @@ namespace Moteur_de_Sauvegarde
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            if (iconRange.Length == 0) return;
-            notifyIcon.Icon = new Icon(Convert.ToString(iconRange[iconIndex]));
-            iconIndex = (iconIndex + 1) % iconRange.Length;
+            notifyIcon.Icon = icones[iconIndex];
+            iconIndex = (iconIndex + 1) % icones.Length;
         }
     }
 }

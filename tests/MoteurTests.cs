@@ -18,6 +18,8 @@ namespace Tests
         static readonly string[] jours = { "dim", "lun", "mar", "mer", "jeu", "ven", "sam" };
         readonly string source = Outils.Dossier();
         readonly string sauvegarde = Outils.Dossier();
+        // Une zone de notification sur l'affichage des tests, comme sur le bureau d'un utilisateur.
+        readonly Process zone = Process.Start(new ProcessStartInfo("trayer") { UseShellExecute = false });
 
         static void Reg(string nom, string valeur) { Outils.Reg("WinSauvegarde", nom, valeur); }
         static string Reg(string nom) { return Outils.Reg("WinSauvegarde", nom); }
@@ -35,11 +37,17 @@ namespace Tests
             Reg("compression", "non");
             Reg("wite_list_files", "0");
             Reg("black_list_files", "0");
+            Assert.True(Outils.Attendre(() => Outils.Commande("xdotool", "search --classname trayer") == 0, 10));
         }
+
+        // Les moteurs de cette copie du projet seulement.
+        static readonly string moteurs = "-f \"" + Outils.Programme(exe) + "\"";
 
         public void Dispose()
         {
-            Outils.Commande("pkill", "-f MoteurdeSauvegarde.exe");
+            Outils.Commande("pkill", moteurs);
+            zone.Kill();
+            zone.WaitForExit();
         }
 
         string Copie(string nom)
@@ -119,7 +127,7 @@ namespace Tests
             Reg("commande", "MAINTENANT");
             Assert.True(Outils.Attendre(() => Reg("last_save") != "", 30));
             Reg("commande", "QUITTER");
-            Assert.True(Outils.Attendre(() => Outils.Commande("pgrep", "-f MoteurdeSauvegarde.exe") != 0, 15));
+            Assert.True(Outils.Attendre(() => Outils.Commande("pgrep", moteurs) != 0, 15));
         }
 
         [Fact]

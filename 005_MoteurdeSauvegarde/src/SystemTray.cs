@@ -23,6 +23,14 @@ namespace Moteur_de_Sauvegarde
             notifyIcon.Visible = visible;
             timer = new Timer();
             timer.Tick += new EventHandler(this.timer_Tick);
+            Application.ApplicationExit += new EventHandler(this.Application_ApplicationExit);
+        }
+
+        // l'icone quitte la zone de notification avant la fin du programme, pas depuis le finaliseur
+        private void Application_ApplicationExit(object sender, EventArgs e)
+        {
+            timer.Stop();
+            notifyIcon.Dispose();
         }
 
         // chemins des fichiers d'icone montres tour a tour, lus une fois

@@ -329,7 +329,7 @@ namespace Tests
             GestFile gest = new GestFile("non", "non");
             Assert.Equal("(C)a(#)b.txt", gest.GetNmSaveFile("C:\\a\\b.txt"));
             Assert.Equal("(#)(#)srv(#)x", gest.GetNmSaveFile("\\\\srv\\x"));
-            Assert.Equal("c:(#)x", gest.GetNmSaveFile("c:\\x"));
+            Assert.Equal("(C)x", gest.GetNmSaveFile("c:\\x"));
             Assert.Equal("", gest.GetNmSaveFile(""));
             Assert.Equal("x", gest.GetNmFileCorrige("x"));
             Assert.Equal("x_gz_aes", new GestFile("oui", "oui").GetNmFileCorrige("x"));

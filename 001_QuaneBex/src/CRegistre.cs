@@ -38,9 +38,10 @@ namespace QuaneBex
         public void SuppressionUtilisateur(string clef, string nm_valeur)
         {
             Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\T.Evlerio\" + clef + @"\");
-            // DeleteValue throws ArgumentException when the value does not exist.
-            rk.DeleteValue(nm_valeur);
-            rk.Close();
+            // DeleteValue throws ArgumentException when the value does not exist; the key is
+            // closed all the same.
+            try { rk.DeleteValue(nm_valeur); }
+            finally { rk.Close(); }
         }
 
     }

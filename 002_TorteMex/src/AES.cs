@@ -110,7 +110,7 @@ namespace TorteMex
                 int u = 0;
                 for (int i = 0; i < str.Length; i++)
                 {
-                    int j = (Convert.ToByte(str[i]) + Convert.ToByte(pw[u])) / 2;
+                    int j = ((byte)str[i] + Convert.ToByte(pw[u])) / 2;
                     pw[u] = Convert.ToByte(j);
                     u++;
                     if (u >= size) { u = 0; }
@@ -156,7 +156,7 @@ namespace TorteMex
             for (int w = 0; w < str.Length; w++)
             {
                 if (v >= pword.Length) { v = 0; }
-                int qj = Convert.ToByte(str[w]) ^ Convert.ToByte(pword[v]);
+                int qj = (byte)str[w] ^ Convert.ToByte(pword[v]);
 
                 if (qj != 0) { hash = hash + Convert.ToChar(qj); }
                     else {      hash = hash + '_'; }

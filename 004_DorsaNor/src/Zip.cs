@@ -10,7 +10,7 @@ namespace DorsaNor
         {
 
             //we actually GZIP the file here..
-            FileStream sourceFile = new FileStream(inFilename, FileMode.Open);
+            FileStream sourceFile = new FileStream(inFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
             //reade the source file into a byte array
             byte[] bytes = new byte[sourceFile.Length];
@@ -31,7 +31,7 @@ namespace DorsaNor
 
         public void DeCompress(string inFilename, string outFilename)
         {
-            FileStream sourcefile = new FileStream(inFilename, FileMode.Open);
+            FileStream sourcefile = new FileStream(inFilename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
             // leaveOpen is true so the file can be closed and reopened for writing while the gzip
             // stream still exists.
@@ -74,7 +74,10 @@ namespace DorsaNor
             {
                 int toRead = (int)Math.Min(buffer.Length, limit - total);
 
-                int bytesRead = zipstream.Read(buffer, 0, toRead);
+                int bytesRead;
+                // A corrupt file throws here: the source file is closed before the error goes on.
+                try { bytesRead = zipstream.Read(buffer, 0, toRead); }
+                catch (Exception) { sourcefile.Close(); throw; }
 
                 if (bytesRead == 0)
                 {

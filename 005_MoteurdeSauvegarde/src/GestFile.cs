@@ -36,15 +36,17 @@ namespace Moteur_de_Sauvegarde
 
                 // The timestamps and attributes are read before the copy so the saved values are
                 // the source's, then written back to the target afterwards.
+                // A read-only copy from an earlier run would refuse to be overwritten.
+                if (System.IO.File.Exists(file_name2)) System.IO.File.SetAttributes(file_name2, System.IO.FileAttributes.Normal);
                 fi1.CopyTo(file_name2, true);
 
                 System.IO.FileInfo fi2 = new System.IO.FileInfo(file_name2);
-                // Attributes are set before the times; any exception leaves a partially updated
-                // target and the method returns false.
-                fi2.Attributes = fa;
+                // The times are set before the attributes, which may make the target read-only;
+                // any exception leaves a partially updated target and the method returns false.
                 fi2.CreationTime = creation;
                 fi2.LastAccessTime = access;
                 fi2.LastWriteTime = update;
+                fi2.Attributes = fa;
             }
             catch (Exception)
             {
@@ -80,8 +82,9 @@ namespace Moteur_de_Sauvegarde
             if (nm_file == "") return "";
 
             // Only the first character is tested and Replace acts on every occurrence, so with
-            // "C:\\data\\C:\\x" both "C:\\" become "(C)". A lowercase drive letter matches no
-            // branch, and its "c:\\" later turns into "c:(#)".
+            // "C:\\data\\C:\\x" both "C:\\" become "(C)". A lowercase drive letter is first
+            // taken in upper case, so "c:\\x" is named like "C:\\x".
+            if ((nm_file.Length > 1) && (nm_file[1] == ':')) nm_file = char.ToUpper(nm_file[0]) + nm_file.Substring(1);
             if (nm_file[0] == 'A') nm_file = nm_file.Replace("A:\\", "(A)");
             if (nm_file[0] == 'B') nm_file = nm_file.Replace("B:\\", "(B)");
             if (nm_file[0] == 'C') nm_file = nm_file.Replace("C:\\", "(C)");

@@ -390,7 +390,9 @@ namespace Moteur_de_Sauvegarde
             DirectoryInfo source_dir = new DirectoryInfo(dir);
             if (!source_dir.Exists) return;
 
-            string[] fichiers = Directory.GetFiles(dir);
+            string[] fichiers;
+            // A folder that cannot be listed is passed over like a missing one.
+            try { fichiers = Directory.GetFiles(dir); } catch (UnauthorizedAccessException) { return; }
             foreach (string fichier_a_sauvegarder in fichiers)
             {
                 nb_fichiers++;
@@ -421,7 +423,8 @@ namespace Moteur_de_Sauvegarde
             GestFile gest;
             gest = new GestFile(compression, cryptage);
 
-            string[] fichiers = Directory.GetFiles(nm_dossier);
+            string[] fichiers;
+            try { fichiers = Directory.GetFiles(nm_dossier); } catch (UnauthorizedAccessException) { return; }
             foreach (string fichier_a_sauvegarder in fichiers)
             {
                 // DoEvents keeps the hidden form and the tray responsive during a long copy.
@@ -586,14 +589,15 @@ namespace Moteur_de_Sauvegarde
             catch (Exception) { }
 
             // Attributes and times are read from the source before processing and set on the
-            // backup copy afterwards, because the copy itself gets fresh times.
+            // backup copy afterwards, because the copy itself gets fresh times. The attributes
+            // come last: a read-only copy would refuse the times.
             FileInfo fn_fichier_sauvegarde =
                 new FileInfo(gest.GetNmFileCorrige(nm_fichier_de_sauvegarde));
 
-            fn_fichier_sauvegarde.Attributes = fa;
             fn_fichier_sauvegarde.CreationTime = dt_creation;
             fn_fichier_sauvegarde.LastAccessTime = dt_access;
             fn_fichier_sauvegarde.LastWriteTime = dt_write;
+            fn_fichier_sauvegarde.Attributes = fa;
 
             return is_ok;
         }
@@ -650,10 +654,10 @@ namespace Moteur_de_Sauvegarde
             FileInfo fn_fichier_sauvegarde =
                 new FileInfo(gest.GetNmFileCorrige(nm_fichier_de_sauvegarde));
 
-            fn_fichier_sauvegarde.Attributes = fa;
             fn_fichier_sauvegarde.CreationTime = dt_creation;
             fn_fichier_sauvegarde.LastAccessTime = dt_access;
             fn_fichier_sauvegarde.LastWriteTime = dt_write;
+            fn_fichier_sauvegarde.Attributes = fa;
 
             return is_ok;
         }
@@ -719,10 +723,10 @@ namespace Moteur_de_Sauvegarde
             FileInfo fn_fichier_sauvegarde =
                 new FileInfo(gest.GetNmFileCorrige(nm_fichier_de_sauvegarde));
 
-            fn_fichier_sauvegarde.Attributes = fa;
             fn_fichier_sauvegarde.CreationTime = dt_creation;
             fn_fichier_sauvegarde.LastAccessTime = dt_access;
             fn_fichier_sauvegarde.LastWriteTime = dt_write;
+            fn_fichier_sauvegarde.Attributes = fa;
 
             return is_ok;
         }
@@ -1030,15 +1034,16 @@ namespace Moteur_de_Sauvegarde
                     FileInfo fi = new FileInfo(winsesame);
                     if (fi.Exists)
                     {
+                        System.Diagnostics.Process verrouillage = null;
                         try
                         {
-                            System.Diagnostics.Process.Start(winsesame, "|auto_lock|");
+                            verrouillage = System.Diagnostics.Process.Start(winsesame, "|auto_lock|");
                         }
                         catch (Exception) { }
                         System.Threading.Thread.Sleep(300);
                         // Locking is requested once, then the loop waits until WinSesame reports
-                        // no unlocked folders. There is no upper bound on the wait.
-                        while (GetListeDossierWSESEncoreOuverts() != "")
+                        // no unlocked folders, for as long as WinSesame runs.
+                        while ((GetListeDossierWSESEncoreOuverts() != "") && (verrouillage != null) && !verrouillage.HasExited)
                         {
                             System.Threading.Thread.Sleep(300);
                         }

@@ -141,12 +141,14 @@ namespace WinSesame
 						// Each folder is locked and then followed by the cleanup screen, one at a
 						// time, both modal.
 						frm1.ShowDialog();
+						frm1.Dispose();
 
 						// Appel formulaire final
 
 						FormFin frmFin = new FormFin(version);
 
 						frmFin.ShowDialog();
+						frmFin.Dispose();
 						
 					}
 

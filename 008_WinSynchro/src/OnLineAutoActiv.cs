@@ -13,7 +13,7 @@ namespace WinSynchro
 
         public string GetOnlineReponse(string url)
         {
-            if ((url[0] != 'h') && (url[2] != 't') && (url[3] != 't') && (url[4] != 'p') && (url[5] != ':') && (url[6] != '/') && (url[7] != '/'))
+            if ((url.Length < 8) || (url[0] != 'h') || (url[2] != 't') || (url[3] != 't') || (url[4] != 'p') || (url[5] != ':') || (url[6] != '/') || (url[7] != '/'))
             {
                 return "BAD_URL_FORMAT";
             }
@@ -40,6 +40,7 @@ namespace WinSynchro
                 // separator before the '#' search.
                 text += sr.ReadLine();
             }
+            sr.Close();
             // Zero or one character cannot hold a '#' marker plus an answer.
             if (text.Length < 2)
             {

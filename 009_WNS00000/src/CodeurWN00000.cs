@@ -160,6 +160,8 @@ namespace WNS00000
                 resultat = "PROTECTED_FOLDER_FOUND";
                 return resultat;
             }
+            // le format garde un octet par caractere : un nom de dossier qui en sort ne peut etre enferme
+            foreach (char car in string_dossiers) { if (car > 255) { memo_fichier_non_accessible = true; } }
             if (memo_fichier_non_accessible == true)
             {
                 maximun_progress3 = 100;
@@ -212,6 +214,9 @@ namespace WNS00000
             System.Threading.Thread.Sleep(100);
 
             CryptageBuffer(protocole);
+            // le fichier temporaire en clair est masque puis supprime des qu'il est code
+            MascageFichier(disk_vip, path_temp1);
+            File.Delete(path_temp1);
             progress1++;
             text_progress2 = "";
             maximun_progress3 = 100;
@@ -219,7 +224,10 @@ namespace WNS00000
             maximum_progress2 = 100;
             progress2 = 0;
             MajVue();
-            Partition__EnregistrementFichier(path, encadrement_nb_fichiers, encadrement_taille_buffer, nb_fichier_dans_archive);
+            if (Partition__EnregistrementFichier(path, encadrement_nb_fichiers, encadrement_taille_buffer, nb_fichier_dans_archive) == false)
+            {
+                return "IMPOSSIBLE_ENREGISTRER_FICHIER_WSES";
+            }
             maximun_progress3 = 100;
             progress3 = 0;
 
@@ -299,6 +307,8 @@ namespace WNS00000
             {
                 presence_fichier_wses_dans_dossier = true;
             }
+            // de meme pour un nom de fichier
+            foreach (char car in fileName) { if (car > 255) { memo_fichier_non_accessible = true; } }
             #region gestion de la protection ecriture
             FileAttributes attributes;
             attributes = File.GetAttributes(fileName);
@@ -489,7 +499,7 @@ namespace WNS00000
         private void DiskVipper(int nb_passes, string targetDirectory)
         {
             string dos_string = "";
-            dos_string = dos_string + targetDirectory[0];
+            dos_string = dos_string + char.ToUpper(targetDirectory[0]);
             if ((dos_string == "A") || (dos_string == "B") || (dos_string == "C") || (dos_string == "D") || (dos_string == "E") || (dos_string == "F") || (dos_string == "G") || (dos_string == "H") || (dos_string == "I") || (dos_string == "J") || (dos_string == "K") || (dos_string == "L") || (dos_string == "M") || (dos_string == "N") || (dos_string == "O") || (dos_string == "P") || (dos_string == "Q") || (dos_string == "R") || (dos_string == "S") || (dos_string == "T") || (dos_string == "U") || (dos_string == "V") || (dos_string == "W") || (dos_string == "X") || (dos_string == "Y") || (dos_string == "Z"))
             {
                 #region vipper les fichiers du répertoire
@@ -626,7 +636,7 @@ namespace WNS00000
             #endregion
             #endregion
         }
-        private void Partition__EnregistrementFichier(string path, string encadrement_nb_fichiers, string encadrement_taille_buffer, long nb_fichiers)
+        private bool Partition__EnregistrementFichier(string path, string encadrement_nb_fichiers, string encadrement_taille_buffer, long nb_fichiers)
         {
             #region choix de l'emplacement de l'enregistrement
             progress3 = 0;
@@ -644,7 +654,7 @@ namespace WNS00000
                     path = GetPathDeRemplacement(path);
                     if (path == "IMPOSSIBLE_ENREGISTRER_FICHIER_WSES")
                     {
-                        continue;
+                        return false;
                     }
                 }
                 #region test faisabilité enregistrement du fichier
@@ -753,6 +763,7 @@ namespace WNS00000
                 file.Close();
             }
             #endregion
+            return true;
         }
         private long Partition__FindSeparateur(long start, string separateur)
         {
@@ -1040,7 +1051,7 @@ namespace WNS00000
                 for (int i = 0; i < str.Length; i++)
                 {
                     //traitement des caracteres
-                    int octet_calc = (Convert.ToByte(str[i]) + Convert.ToByte(str2[cpt])) / 2;
+                    int octet_calc = ((byte)str[i] + Convert.ToByte(str2[cpt])) / 2;
                     str2[cpt] = (Convert.ToByte(octet_calc));
                     cpt++;
                     if (cpt >= size)
@@ -1124,7 +1135,7 @@ namespace WNS00000
                 {
                     cpt2 = 0;
                 }
-                int result1 = Convert.ToByte(str[i]) ^ Convert.ToByte(hach_calcul[cpt2]);
+                int result1 = (byte)str[i] ^ Convert.ToByte(hach_calcul[cpt2]);
                 if (result1 != 0)
                 {
                     resul += Convert.ToChar(result1);

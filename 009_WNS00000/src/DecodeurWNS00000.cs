@@ -90,13 +90,13 @@ namespace WNS00000
       string s0 = TestValiditeFichier(name_dossier);
       if (s0 != "OK")
       {
-        return "test_validite_return";
+        return s0;
       }
       memo_nom_dossier_verrouille = name_dossier;
 
       FileInfo fi = new FileInfo(name_dossier);
       nm_dossier_extration = name_dossier;
-      nm_dossier_extration = nm_dossier_extration.Replace(fi.Extension, "");
+      nm_dossier_extration = nm_dossier_extration.Remove(nm_dossier_extration.Length - fi.Extension.Length);
 
       this.progress3 = 0;
       this.text_progress3 = res.GetRessource(104);
@@ -113,6 +113,7 @@ namespace WNS00000
 
       if (Partition__SetTailleBuffer(TailleCrypt) == false)
       {
+        s1.Close();
         return "OUT_OF_MEMORY";
       }
 
@@ -264,6 +265,8 @@ namespace WNS00000
         this.Partition__AddData(Convert.ToByte(s1.ReadByte()));
       }
       s1.Close();
+      // le fichier temporaire en clair ne reste pas sur le disque
+      File.Delete(path_temp2);
 
 
       for (int i = 0; i < en_tete_non_crypte.Length; i++)
@@ -452,6 +455,8 @@ namespace WNS00000
 
       try
       {
+        if (!this.DansDossierExtraction(path))
+          return "ERROR_CREATE_DIRECTORY";
         if (Directory.Exists(path))
         {
           return "OK";
@@ -582,6 +587,8 @@ namespace WNS00000
 
       try
       {
+        if (!this.DansDossierExtraction(nm_fich))
+          return "ERROR_CREATE_FILE";
         FileStream fs = File.Open(nm_fich, FileMode.Create, FileAccess.ReadWrite);
         fs.Close();
         File.Delete(nm_fich);
@@ -598,15 +605,17 @@ namespace WNS00000
       long prglet_tmp3 = 0;
       long prglet_tmp4 = 0;
 
-      long long100000 = (pointeur_fichier_fin - pointeur6 + this.separateur_elements_fichiers.Length) / (long)1000000;
+      long long100000 = (pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length) / (long)1000000;
       long long4 = this.Partition__lg_buf1 / (long)1000000;
 
       this.progress3 = 0;
-      this.maximun_progress3 = Convert.ToInt32( pointeur_fichier_fin - pointeur6 + this.separateur_elements_fichiers.Length );
+      this.maximun_progress3 = Convert.ToInt32( pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length );
       
       this.MajVue();
 
 
+      try
+      {
       for (j = pointeur6 + this.separateur_elements_fichiers.Length; j < pointeur_fichier_fin; j++)
       {
 
@@ -628,21 +637,21 @@ namespace WNS00000
         }
 
       }
+      }
+      finally { s.Close(); }
 
-      s.Close();
 
-
-      if (atb_actives == "normal")
+      if (atb_jointes == "normal")
         File.SetAttributes(nm_fich, FileAttributes.Normal);
-      if (atb_actives == "readOnly")
+      if (atb_jointes == "readOnly")
         File.SetAttributes(nm_fich, FileAttributes.ReadOnly);
-      if (atb_actives == "hidden")
+      if (atb_jointes == "hidden")
         File.SetAttributes(nm_fich, FileAttributes.Hidden);
-      if (atb_actives == "system")
+      if (atb_jointes == "system")
         File.SetAttributes(nm_fich, FileAttributes.System);
-      if (atb_actives == "directory")
+      if (atb_jointes == "directory")
         File.SetAttributes(nm_fich, FileAttributes.Directory);
-      if (atb_actives == "archive")
+      if (atb_jointes == "archive")
         File.SetAttributes(nm_fich, FileAttributes.Archive);
 
 
@@ -672,6 +681,14 @@ namespace WNS00000
 
     }
 
+
+    // un nom lu dans l'archive ne doit mener qu'au dossier d'extraction ou dessous
+    bool DansDossierExtraction(string path)
+    {
+      string racine = Path.GetFullPath(this.nm_dossier_extration);
+      string chemin = Path.GetFullPath(path);
+      return chemin == racine || chemin.StartsWith(racine + Path.DirectorySeparatorChar);
+    }
 
     void SuppressionDossierVerrouille(string path)
     {
@@ -741,7 +758,7 @@ namespace WNS00000
       j = 0;
       while (j < pass.Length)
       {
-        byte car = Convert.ToByte(pass_inverse[j]);
+        byte car = (byte)pass_inverse[j];
         car += 127;
         pass_decale += Convert.ToChar(car);
         j++;
@@ -1115,7 +1132,7 @@ namespace WNS00000
         int t2 = 0;
         for (int t3 = 0; t3 < str.Length; t3++)
         {
-          int s1 = (Convert.ToByte(str[t3]) + Convert.ToByte(st_out[t2])) / 2;
+          int s1 = ((byte)str[t3] + Convert.ToByte(st_out[t2])) / 2;
           st_out[t2] = Convert.ToByte(s1);
 
           t2 += 1;
@@ -1176,7 +1193,7 @@ namespace WNS00000
         {
           ct = 0;
         }
-        int xor_result = Convert.ToByte(str[t6]) ^ Convert.ToByte(nombre_convert[ct]);
+        int xor_result = (byte)str[t6] ^ Convert.ToByte(nombre_convert[ct]);
         if (xor_result != 0)
         {
           tmp2 += Convert.ToChar(xor_result);

@@ -105,6 +105,12 @@ namespace WNS1020
                         return retour_fonction;
                     }
                 }
+                else
+                {
+                    // un fichier cle absent est refuse comme un fichier cle illisible
+                    retour_fonction = "DIRECTORY_NO_EXIST";
+                    return retour_fonction;
+                }
 
                 #region hachage de la clef de daprès la clef d'origine.
                 // Maintenant hachage de la clef pour quelle soit plus maniable par l'algorithme de traitement
@@ -231,6 +237,9 @@ namespace WNS1020
                 return retour_fonction;
             }
 
+            // le format garde un octet par caractere : un nom de dossier qui en sort ne peut etre enferme
+            foreach (char car in string_dossiers) { if (car > 255) { memo_fichier_non_accessible = true; } }
+
             // si on voit que l'un des fichiers n'est pas accessible on renvoit un message d'erreur
             if (memo_fichier_non_accessible == true)
             {
@@ -303,7 +312,10 @@ namespace WNS1020
             MajVue();
 
             // On enregistre le buffer dans le fichier
-            Partition__EnregistrementFichier(path, encadrement_nb_fichiers, encadrement_taille_buffer, nb_fichier_dans_archive);
+            if (Partition__EnregistrementFichier(path, encadrement_nb_fichiers, encadrement_taille_buffer, nb_fichier_dans_archive) == false)
+            {
+                return "IMPOSSIBLE_ENREGISTRER_FICHIER_WSES";
+            }
             maximun_progress3 = 100;
             progress3 = 0;
 
@@ -398,6 +410,9 @@ namespace WNS1020
             {
                 presence_fichier_wses_dans_dossier = true;
             }
+
+            // de meme pour un nom de fichier
+            foreach (char car in fileName) { if (car > 255) { memo_fichier_non_accessible = true; } }
 
             // on doit retirer l'attribut readonly du fichier. Sans cela, lorsque ce fichier apparaitra 
             // dans les répertoires à 2Go ou en cours de traitement, il provoquera un plantage.
@@ -577,7 +592,7 @@ namespace WNS1020
         {
 
             string test_disque = "";
-            test_disque += targetDirectory[0];
+            test_disque += char.ToUpper(targetDirectory[0]);
             if (test_disque != "A" && test_disque != "B" && test_disque != "C" && test_disque != "D" && test_disque != "E" && test_disque != "F" && test_disque != "G" &&
                 test_disque != "H" && test_disque != "I" && test_disque != "J" && test_disque != "K" && test_disque != "L" && test_disque != "M" && test_disque != "N" &&
                 test_disque != "O" && test_disque != "P" && test_disque != "Q" && test_disque != "R" && test_disque != "S" && test_disque != "T" && test_disque != "U" &&
@@ -768,7 +783,7 @@ namespace WNS1020
         }
 
 
-        private void Partition__EnregistrementFichier(string path, string encadrement_nb_fichiers, string encadrement_taille_buffer, long nb_fichiers)
+        private bool Partition__EnregistrementFichier(string path, string encadrement_nb_fichiers, string encadrement_taille_buffer, long nb_fichiers)
         {
             progress3 = 0;
             text_progress3 = res.GetRessource(16);
@@ -788,7 +803,7 @@ namespace WNS1020
                 if (archive == true)
                 {
                     path = GetPathDeRemplacement(path);
-                    if (path == "IMPOSSIBLE_ENREGISTRER_FICHIER_WSES") { continue; }
+                    if (path == "IMPOSSIBLE_ENREGISTRER_FICHIER_WSES") { return false; }
                 }
 
 
@@ -883,6 +898,7 @@ namespace WNS1020
             }
 
             sw.Close();
+            return true;
         }
 
         private long Partition__FindSeparateur(long start, string separateur)
@@ -1009,7 +1025,7 @@ namespace WNS1020
                 int y = 0;
                 for (j = 0; j < str.Length; j++)
                 {
-                    byte data = Convert.ToByte((Convert.ToByte(str[j]) + Convert.ToByte(buf_proto[y])) / 2);
+                    byte data = Convert.ToByte(((byte)str[j] + Convert.ToByte(buf_proto[y])) / 2);
                     buf_proto[y] = Convert.ToByte(data);
                     y++;
                     if (y >= size) { y = 0; }
@@ -1069,7 +1085,7 @@ namespace WNS1020
             for (j = 0; j < str.Length; j++)
             {
                 if (z >= test2.Length) { z = 0; }
-                int i1 = Convert.ToByte(str[j]) ^ Convert.ToByte(test2[z]);
+                int i1 = (byte)str[j] ^ Convert.ToByte(test2[z]);
                 if (i1 != 0) { str3 = str3 + Convert.ToChar(i1); }
                 else {
 					str3 = str3 + '_'; 
@@ -1111,34 +1127,34 @@ namespace WNS1020
             sortie_car = sortie_car + separateur;
 
 
-            // transformation des attributs de fichier.
+            // transformation des attributs de fichier : le premier attribut present dans cet ordre est garde.
             FileAttributes atr = File.GetAttributes(fileName);
             if (atr == FileAttributes.Normal)
             {
                 sortie_car = sortie_car + "normal"; return sortie_car;
             }
 
-            if (atr == FileAttributes.ReadOnly)
+            if ((atr & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             {
                 sortie_car = sortie_car + "readOnly"; return sortie_car;
             }
 
-            if (atr == FileAttributes.Hidden)
+            if ((atr & FileAttributes.Hidden) == FileAttributes.Hidden)
             {
                 sortie_car = sortie_car + "hidden"; return sortie_car;
             }
 
-            if (atr == FileAttributes.System)
+            if ((atr & FileAttributes.System) == FileAttributes.System)
             {
                 sortie_car = sortie_car + "system"; return sortie_car;
             }
 
-            if (atr == FileAttributes.Directory)
+            if ((atr & FileAttributes.Directory) == FileAttributes.Directory)
             {
                 sortie_car = sortie_car + "directory"; return sortie_car;
             }
 
-            if (atr == FileAttributes.Archive)
+            if ((atr & FileAttributes.Archive) == FileAttributes.Archive)
             {
                 sortie_car = sortie_car + "archive"; return sortie_car;
             }
@@ -1175,7 +1191,8 @@ namespace WNS1020
             }
 
             str_sign = str3;
-            ok = true;
+            // une signature vide ne code rien
+            ok = str_sign.Length > 0;
         }
     }
 

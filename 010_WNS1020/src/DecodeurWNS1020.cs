@@ -144,13 +144,13 @@ namespace WNS1020
 
             string rep=TestValiditeFichier(name_dossier);
             if (rep != "OK")
-                return "test_validite_return";
+                return rep;
 
             this.memo_nom_dossier_verrouille = name_dossier;
 
             FileInfo fi = new FileInfo(name_dossier);
             this.nm_dossier_extration = name_dossier;
-            this.nm_dossier_extration = this.nm_dossier_extration.Replace(fi.Extension, "");
+            this.nm_dossier_extration = this.nm_dossier_extration.Remove(this.nm_dossier_extration.Length - fi.Extension.Length);
 
             this.progress3 = 0;
             this.text_progress3 = this.res.GetRessource(104);
@@ -164,7 +164,7 @@ namespace WNS1020
             long lg_fi = stream2.Length;
             this.maximun_progress3 = Convert.ToInt32(lg_fi);
             bool ret3 = this.Partition__SetTailleBuffer(lg_fi);
-            if (ret3 == false) return "OUT_OF_MEMORY";
+            if (ret3 == false) { stream2.Close(); return "OUT_OF_MEMORY"; }
             this.Partition__point_buf1 = 0;
             this.Partition__lg_buf1 = lg_fi;
             
@@ -463,6 +463,7 @@ namespace WNS1020
         {
             try
             {
+                if (!this.DansDossierExtraction(path)) return "ERROR_CREATE_DIRECTORY";
                 if (Directory.Exists(path))
                 {
                     return "OK";
@@ -474,6 +475,14 @@ namespace WNS1020
                 return "ERROR_CREATE_DIRECTORY";
             }
             return "OK";
+        }
+
+        // un nom lu dans l'archive ne doit mener qu'au dossier d'extraction ou dessous
+        private bool DansDossierExtraction(string path)
+        {
+            string racine = Path.GetFullPath(this.nm_dossier_extration);
+            string chemin = Path.GetFullPath(path);
+            return chemin == racine || chemin.StartsWith(racine + Path.DirectorySeparatorChar);
         }
 
         private int GetNbFichier()
@@ -578,6 +587,7 @@ namespace WNS1020
         // pour creer le fichier
             try
             {                
+                if (!this.DansDossierExtraction(nm_fil)) return "ERROR_CREATE_FILE";
                 using (FileStream fs = File.Open(nm_fil, FileMode.Create, FileAccess.ReadWrite))
                 {
                     fs.Close();
@@ -597,13 +607,15 @@ namespace WNS1020
             
             long cpt1 = 0;
 
-            long modulo = (pointeur_fichier_fin - pointeur6 + this.separateur_elements_fichiers.Length) / MB;
+            long modulo = (pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length) / MB;
 
             long modulo_prog2=this.Partition__lg_buf1/MB;
             this.progress3 = 0;
-            this.maximun_progress3 = Convert.ToInt32(pointeur_fichier_fin - pointeur6 + this.separateur_elements_fichiers.Length);
+            this.maximun_progress3 = Convert.ToInt32(pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length);
             this.MajVue();
             cpt = pointeur6 + this.separateur_elements_fichiers.Length;
+            try
+            {
             for (; cpt < pointeur_fichier_fin; cpt++)
             {
                 byte ajout = Convert.ToByte(this.Partition__buf1[cpt]);
@@ -626,7 +638,8 @@ namespace WNS1020
 
 
             }
-            stream2.Close();
+            }
+            finally { stream2.Close(); }
 
 
             if (attribut == "normal")File.SetAttributes(nm_fil, FileAttributes.Normal);
@@ -699,7 +712,7 @@ namespace WNS1020
 
             for (cpt = 0; cpt < pass.Length; cpt++)
             {
-                bt1 = Convert.ToByte(p1[cpt]);
+                bt1 = (byte)p1[cpt];
                 bt1 += (byte)127;
                 resultat = resultat + Convert.ToChar(bt1);
             }
@@ -796,7 +809,7 @@ namespace WNS1020
                 int ci = 0;
                 for (int i = 0; i < str.Length; i++)
                 {
-                    int result = (Convert.ToByte(str[i]) + Convert.ToByte(tabl1[ci])) / 2;
+                    int result = ((byte)str[i] + Convert.ToByte(tabl1[ci])) / 2;
                     tabl1[ci] = Convert.ToByte(result);
                     ci++;
                     if (ci >= size) ci = 0;
@@ -849,7 +862,7 @@ namespace WNS1020
             for (int i = 0; i < str.Length; i++)
             {
                 if (cstc >= hach.Length) cstc = 0;
-                int res = ((Convert.ToByte(str[i]) ^ Convert.ToByte(hach[cstc])));
+                int res = (((byte)str[i] ^ Convert.ToByte(hach[cstc])));
                 if (res != 0)
                 {
                     ret = ret + Convert.ToChar(res);

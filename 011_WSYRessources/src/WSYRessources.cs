@@ -931,6 +931,12 @@ namespace WSYRessources
                 buf[c] = "";
                 c++;
                 buf[c] = "";
+                c++;
+                buf[c] = "";
+                c++;
+                buf[c] = "";
+                c++;
+                buf[c] = "";
 
             }
 
@@ -940,6 +946,12 @@ namespace WSYRessources
                 // A reserved block of 140 empty texts, like "ES". Keep exactly 140 assignments, so
                 // that "PT" lookups never return null and never overflow the array.
                 int d = 0;
+                buf[d] = "";
+                d++;
+                buf[d] = "";
+                d++;
+                buf[d] = "";
+                d++;
                 buf[d] = "";
                 d++;
                 buf[d] = "";

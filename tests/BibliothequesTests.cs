@@ -33,6 +33,11 @@ namespace Tests
             Assert.Equal(File.ReadAllBytes(clair), File.ReadAllBytes(d + "/retour.bin"));
 
             Assert.False(aes.DecryptFileAES(d + "/code.aes", d + "/faux.bin", "autre clef", "0"));
+
+            // Une clef au-dela du latin-1 sert aussi.
+            aes.EncryptFileAES(clair, d + "/euro.aes", "clé €", "0");
+            Assert.True(aes.DecryptFileAES(d + "/euro.aes", d + "/euro.bin", "clé €", "0"));
+            Assert.Equal(File.ReadAllBytes(clair), File.ReadAllBytes(d + "/euro.bin"));
         }
 
         [Fact]
@@ -67,6 +72,7 @@ namespace Tests
         {
             Assert.Equal("Progression :", new SAURessources.SAURessources("Français").GetRessource(12));
             Assert.Equal("Progress:", new SAURessources.SAURessources("").GetRessource(12));
+            Assert.Equal("Manually", new SAURessources.SAURessources("English").GetRessource(35));
             Assert.Null(new SAURessources.SAURessources("Klingon").GetRessource(12));
             Assert.Equal("", new SAURessources.SAURessources("English").GetRessource(151));
             Assert.Equal("", new SAURessources.SAURessources("English").GetRessource(-1));

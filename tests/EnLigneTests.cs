@@ -68,6 +68,15 @@ namespace Tests
         }
 
         [Fact]
+        public void OnLineAutoActiv_refuse_une_adresse_qui_n_est_pas_http()
+        {
+            object activation = Activator.CreateInstance(Type.GetType("WinSynchro.OnLineAutoActiv, WinSynchro"));
+            Func<string, object> reponse = url => activation.GetType().GetMethod("GetOnlineReponse").Invoke(activation, new object[] { url });
+            Assert.Equal("BAD_URL_FORMAT", reponse("ftp://a/b"));
+            Assert.Equal("BAD_URL_FORMAT", reponse("http"));
+        }
+
+        [Fact]
         public void Sans_serveur_la_reponse_est_NO_CONNECT()
         {
             Mandataire(PortLibre());

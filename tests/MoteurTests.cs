@@ -150,6 +150,17 @@ namespace Tests
             Assert.Equal("", Outils.Reg("WinSesame", "dossiers_ouverts"));
             Assert.True(File.Exists(Copie("a.txt")));
 
+            // WinSesame arrete avant d'avoir vide la liste (ici pendant le choix de la langue)
+            // n'empeche pas la sauvegarde.
+            Outils.Reg("WinSesame10", "language", "");
+            Outils.Reg("WinSesame10", "memo_unlocked", source + "_absent*");
+            Reg("last_save", "");
+            Reg("commande", "MAINTENANT");
+            Assert.True(Outils.Attendre(() => Outils.Commande("pkill", "-f WinSesame.winsesame.exe") == 0, 30));
+            Assert.True(Outils.Attendre(() => Reg("last_save") != "", 30));
+            Assert.NotEqual("", Outils.Reg("WinSesame10", "memo_unlocked"));
+            Outils.Reg("WinSesame10", "memo_unlocked", "");
+
             Reg("commande", "QUITTER");
             Assert.True(moteur.WaitForExit(15000));
         }

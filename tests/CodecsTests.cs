@@ -125,6 +125,8 @@ namespace Tests
         public void WNS00000_verrouille_puis_deverrouille_une_arborescence(string protocole)
         {
             string dossier = Arbre();
+            // Les attributs rendus sont ceux du fichier, pas son contenu.
+            File.WriteAllText(Path.Combine(dossier, "mot.txt"), "readOnly");
             string[] avant = Outils.Contenu(dossier);
 
             Assert.Equal("OK", new CodeurWN00000().VerrouillageDossier(dossier, "secret", "0", "", true, 0, 0, code_autorisation, "EN", protocole));
@@ -136,6 +138,7 @@ namespace Tests
             Assert.Equal("OK", new DecodeurWNS00000().DeverrouillageDossier(dossier + ".wses", "secret", "0", "", true, false, "EN", protocole));
             Assert.Equal(avant, Outils.Contenu(dossier));
             Assert.False(File.Exists(Path.Combine(travail, "tmp2.tmp")));
+            Assert.Equal((FileAttributes)0, File.GetAttributes(Path.Combine(dossier, "mot.txt")) & FileAttributes.ReadOnly);
             Assert.False(File.Exists(dossier + ".wses"));
         }
     }

@@ -534,7 +534,7 @@ namespace WNS00000
       string date_acces = "";
       string taille = "";
       string atb_jointes = "";
-      string atb_actives = "";
+      System.Text.StringBuilder atb_actives = new System.Text.StringBuilder();
       long pointeur1 = 0;
       long pointeur2 = 0;
       long pointeur3 = 0;
@@ -582,7 +582,7 @@ namespace WNS00000
       }
       for (j = pointeur6 + this.separateur_elements_fichiers.Length; j < pointeur_fichier_fin; j++)
       {
-        atb_actives += Convert.ToChar(this.Partition__buf1[j]);
+        atb_actives.Append(Convert.ToChar(this.Partition__buf1[j]));
       }
 
       try

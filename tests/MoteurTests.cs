@@ -14,7 +14,7 @@ namespace Tests
     /// </summary>
     public class MoteurTests : IDisposable
     {
-        const string exe = "005_MoteurdeSauvegarde/bin/Debug/net48/MoteurdeSauvegarde.exe";
+        const string exe = "Moteur_de_Sauvegarde/bin/Debug/net48/MoteurdeSauvegarde.exe";
         static readonly string[] jours = { "dim", "lun", "mar", "mer", "jeu", "ven", "sam" };
         readonly string source = Outils.Dossier();
         readonly string sauvegarde = Outils.Dossier();
@@ -135,7 +135,7 @@ namespace Tests
         {
             // Sous Mono, le dossier des programmes est vide : le moteur cherche /WinSesame/winsesame.exe.
             Directory.CreateDirectory("/WinSesame");
-            foreach (string f in Directory.GetFiles(Outils.Programme("007_WinSesame/bin/Debug/net48")))
+            foreach (string f in Directory.GetFiles(Outils.Programme("WinSesame/bin/Debug/net48")))
                 File.Copy(f, Path.Combine("/WinSesame", Path.GetFileName(f)), true);
             Outils.Fichier(source, "a.txt", 10);
             Reg("verrouillage_winsesame", "oui");
@@ -195,7 +195,7 @@ namespace Tests
         {
             // Le moteur cherche ses icones a cote du programme qui le fait tourner, ici l'hote des tests.
             foreach (string icone in new[] { "Icon1.ico", "Icon2.ico" })
-                File.Copy(Outils.Programme("005_MoteurdeSauvegarde/" + icone), Path.Combine(Application.StartupPath, icone), true);
+                File.Copy(Outils.Programme("Moteur_de_Sauvegarde/" + icone), Path.Combine(Application.StartupPath, icone), true);
             Moteur m = new Moteur(0, "0");
             SystemTray st = null;
             bool visible = false;

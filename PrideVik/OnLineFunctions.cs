@@ -26,7 +26,7 @@ namespace PrideVik
             request.UserAgent = "LordeFen OnLineFunctions";
             try
             {
-                WebResponse testRespose = request.GetResponse();
+                request.GetResponse();
             }
             catch (WebException)
             {
@@ -117,8 +117,7 @@ namespace PrideVik
                 URL+=EncodeComponent(value_param4);
             }
             }
-            string strOut = GetOnlineReponse(URL);
-            return strOut;
+            return GetOnlineReponse(URL);
         }
     }
 }

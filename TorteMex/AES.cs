@@ -53,7 +53,7 @@ namespace TorteMex
             string canal)
         {
 
-            Boolean rax = true;
+            Boolean reussite = true;
 
             sKey = Hachage(sKey, 32);
             canal = Hachage(canal, 16);
@@ -75,13 +75,13 @@ namespace TorteMex
 
             byte[] bytearrayinput = new byte[fsInput.Length];
                 
-            try { fsInput.Read(bytearrayinput, 0, bytearrayinput.Length); } catch (Exception) { rax = false;  }
-            try { cryptostream.Write(bytearrayinput, 0, bytearrayinput.Length); } catch (Exception) { rax = false; }
-            try { cryptostream.Close(); } catch (Exception) { rax = false; }
-            try { fsInput.Close(); } catch (Exception) { rax = false; }
-            try { fsEncrypted.Close(); } catch (Exception) { rax = false; }
+            try { fsInput.Read(bytearrayinput, 0, bytearrayinput.Length); } catch (Exception) { reussite = false;  }
+            try { cryptostream.Write(bytearrayinput, 0, bytearrayinput.Length); } catch (Exception) { reussite = false; }
+            try { cryptostream.Close(); } catch (Exception) { reussite = false; }
+            try { fsInput.Close(); } catch (Exception) { reussite = false; }
+            try { fsEncrypted.Close(); } catch (Exception) { reussite = false; }
 
-            return rax;
+            return reussite;
 
         }
 
@@ -110,7 +110,7 @@ namespace TorteMex
                 int u = 0;
                 for (int i = 0; i < str.Length; i++)
                 {
-                    int j = ((byte)str[i] + Convert.ToByte(pw[u])) / 2;
+                    int j = ((byte)str[i] + pw[u]) / 2;
                     pw[u] = Convert.ToByte(j);
                     u++;
                     if (u >= size) { u = 0; }
@@ -156,9 +156,9 @@ namespace TorteMex
             for (int w = 0; w < str.Length; w++)
             {
                 if (v >= pword.Length) { v = 0; }
-                int qj = (byte)str[w] ^ Convert.ToByte(pword[v]);
+                int xor_result = (byte)str[w] ^ Convert.ToByte(pword[v]);
 
-                if (qj != 0) { hash = hash + Convert.ToChar(qj); }
+                if (xor_result != 0) { hash = hash + Convert.ToChar(xor_result); }
                     else {      hash = hash + '_'; }
 
                 v++;

@@ -63,7 +63,7 @@ namespace Moteur_de_Sauvegarde
             DirectoryInfo dir_tmp = new DirectoryInfo(dossier_temporaire);
             if (!dir_tmp.Exists) dir_tmp.Create();
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void Moteur_Load(object sender, EventArgs e)
         {
             idpc = new PCIdentification(version);
             Initialisation();
@@ -84,22 +84,22 @@ namespace Moteur_de_Sauvegarde
                 Application.Exit();
             }
             object[] objIconRange = new object[2];
-            objIconRange[0] = System.Convert.ToString(Application.StartupPath +
-                    "\\Icon1.ico");
-            objIconRange[1] = System.Convert.ToString(Application.StartupPath +
-                 "\\Icon2.ico");
+            objIconRange[0] = Application.StartupPath +
+                    "\\Icon1.ico";
+            objIconRange[1] = Application.StartupPath +
+                 "\\Icon2.ico";
            
             st = new SystemTray(res.GetRessource(145), null, true);
             st.SetIconRange(objIconRange);
             st.SetContextMenuOrStrip(contextMenuStrip1);
             // Item 0 is the only menu item, the exit entry. Clicking it shows the closing message,
             // and timer3 closes the application a second later.
-            st.ContextMenuStrip.Items[0].Click += new EventHandler(this.SystemTraySample_Click);
+            st.ContextMenuStrip.Items[0].Click += new EventHandler(this.SystemTrayQuitter_Click);
            
             // The tray icon cycles between the two icon files every 2000 ms.
             st.StartAnimation(2000);
         }
-        private void SystemTraySample_Click(object sender, EventArgs e)
+        private void SystemTrayQuitter_Click(object sender, EventArgs e)
         {
             label1.Text = res.GetRessource(123);
             this.Visible = true;
@@ -179,7 +179,7 @@ namespace Moteur_de_Sauvegarde
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Form1";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.Moteur_Load);
             this.contextMenuStrip1.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -297,16 +297,16 @@ namespace Moteur_de_Sauvegarde
             if (_h.Length == 1) _h = "0" + _h;
             string _mm = System.Convert.ToString(maintenant.Minute);
             if (_mm.Length == 1) _mm = "0" + _mm;
-            string mamaintenant = res.GetRessource(80);
+            string texte_date = res.GetRessource(80);
             // Resource 80 is a template whose letters D, M, Y, H and m are replaced in turn.
             // Replace is case-sensitive, so month "M" and minute "m" stay apart. Any other such
             // letter in the template would be replaced too.
-            mamaintenant = mamaintenant.Replace("D", _j);
-            mamaintenant = mamaintenant.Replace("M", _m);
-            mamaintenant = mamaintenant.Replace("Y", _y);
-            mamaintenant = mamaintenant.Replace("H", _h);
-            mamaintenant = mamaintenant.Replace("m", _mm);
-            reg.EcritureUtilisateur(base_reg, "last_save", mamaintenant);
+            texte_date = texte_date.Replace("D", _j);
+            texte_date = texte_date.Replace("M", _m);
+            texte_date = texte_date.Replace("Y", _y);
+            texte_date = texte_date.Replace("H", _h);
+            texte_date = texte_date.Replace("m", _mm);
+            reg.EcritureUtilisateur(base_reg, "last_save", texte_date);
         }
 
         private void EnregistrementFichierMarkeur()
@@ -327,10 +327,10 @@ namespace Moteur_de_Sauvegarde
 
             // The marker is encrypted with the same key as the files, so its presence in the
             // backup folder ties that folder to the key.
-            string toto = dossier_sauvegarde + @"do_not_delete_or_rename_this_file.aes";
+            string nm_fichier_markeur = dossier_sauvegarde + @"do_not_delete_or_rename_this_file.aes";
 
             TorteMex.AES aes = new TorteMex.AES();
-            aes.EncryptFileAES(norm.FullName, toto, GetMotDePasse(), "0");
+            aes.EncryptFileAES(norm.FullName, nm_fichier_markeur, GetMotDePasse(), "0");
 
             norm.Delete();
         }
@@ -420,8 +420,7 @@ namespace Moteur_de_Sauvegarde
             DirectoryInfo source_dir = new DirectoryInfo(nm_dossier);
             if (!source_dir.Exists) return;
 
-            GestFile gest;
-            gest = new GestFile(compression, cryptage);
+            GestFile gest = new GestFile(compression, cryptage);
 
             string[] fichiers;
             try { fichiers = Directory.GetFiles(nm_dossier); } catch (UnauthorizedAccessException) { return; }
@@ -504,9 +503,9 @@ namespace Moteur_de_Sauvegarde
             }
 
             string[] sousdossiers = Directory.GetDirectories(nm_dossier);
-            foreach (string nm_fichier_no_save in sousdossiers)
+            foreach (string nm_sous_dossier in sousdossiers)
             {
-                SauvegardeLocaleDossier(nm_fichier_no_save);
+                SauvegardeLocaleDossier(nm_sous_dossier);
             }
 
         }
@@ -834,8 +833,7 @@ namespace Moteur_de_Sauvegarde
         }
         private void DeclenchementConditionnelSauvegardePlannifiee()
         {
-            DateTime maintenant = new DateTime();
-            maintenant = System.DateTime.Now;
+            DateTime maintenant = System.DateTime.Now;
 
             // A scheduled run needs the current weekday enabled by its own key set to "1".
             // Per-entry day tags are checked later as well.
@@ -944,8 +942,7 @@ namespace Moteur_de_Sauvegarde
                 horaire = horaire.Replace("(6)", "");
             }
 
-            DateTime maintenant = new DateTime();
-            maintenant = System.DateTime.Now;
+            DateTime maintenant = System.DateTime.Now;
 
             int j = 0;
             if (maintenant.DayOfWeek == DayOfWeek.Sunday) j = 0;
@@ -976,10 +973,9 @@ namespace Moteur_de_Sauvegarde
             // minute 515 of the day inclusive.
             int heure_plani_min = (System.Convert.ToInt32(hh) * 60) + System.Convert.ToInt32(mm);
 
-            DateTime mamaintenant = new DateTime();
-            mamaintenant = new DateTime(maintenant.Year, maintenant.Month, maintenant.Day, 0, 0, 0);
+            DateTime minuit = new DateTime(maintenant.Year, maintenant.Month, maintenant.Day, 0, 0, 0);
 
-            TimeSpan t = maintenant - mamaintenant;
+            TimeSpan t = maintenant - minuit;
             // Convert.ToInt32 rounds TotalMinutes to the nearest minute rather than truncating, so
             // 08:29:40 already counts as 510.
             int heure_maintenant = System.Convert.ToInt32(t.TotalMinutes);
@@ -992,12 +988,11 @@ namespace Moteur_de_Sauvegarde
 
         private int GetTimeSpanMinute()
         {
-            DateTime mamaintenant = new DateTime(2000, 1, 1, 0, 0, 0);
-            DateTime maintenant = new DateTime();
-            maintenant = System.DateTime.Now;
+            DateTime origine = new DateTime(2000, 1, 1, 0, 0, 0);
+            DateTime maintenant = System.DateTime.Now;
             // Minutes elapsed since local midnight on 1 January 2000. This is the clock shared by
             // last_sauvegarde and the period and schedule checks.
-            return System.Convert.ToInt32((maintenant - mamaintenant).TotalMinutes);
+            return System.Convert.ToInt32((maintenant - origine).TotalMinutes);
         }
         #endregion
 
@@ -1025,8 +1020,8 @@ namespace Moteur_de_Sauvegarde
                 (reg.LectureUtilisateur(base_reg, "verrouillage_winsesame") == "OUI"))
             {
 
-                string fermeturees = GetListeDossierWSESEncoreOuverts();
-                if (fermeturees != "")
+                string dossiers_ouverts = GetListeDossierWSESEncoreOuverts();
+                if (dossiers_ouverts != "")
                 {
                     string winsesame = System.Environment.GetFolderPath(
                         System.Environment.SpecialFolder.ProgramFiles) +
@@ -1059,8 +1054,7 @@ namespace Moteur_de_Sauvegarde
         {
             CRegistre reg = new CRegistre();
             string base_reg = "WinSesame10";
-            string memo = reg.LectureUtilisateur(base_reg, "memo_unlocked");
-            return memo;
+            return reg.LectureUtilisateur(base_reg, "memo_unlocked");
         }
 
         /// <summary>
@@ -1078,7 +1072,7 @@ namespace Moteur_de_Sauvegarde
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // This only hides the tray icon. Exiting is done through the Click handler added in
-            // Form1_Load.
+            // Moteur_Load.
             this.st.Visible = false;
         }
     }

@@ -89,8 +89,7 @@ namespace WinSesame
 
 		void Initialisation()
 		{
-			string lng = "";
-			lng = Lecture("language");
+			string lng = Lecture("language");
 			if (lng == "")
 			{
 				Form6 frm6 = new Form6();

@@ -141,8 +141,7 @@ namespace WinSesame
 
             timer1.Start();
 
-            string lng = "";
-            lng = Lecture("language");
+            string lng = Lecture("language");
             // An empty language means none has been chosen yet. The user is asked once and the
             // choice is stored.
             if (lng == "")
@@ -171,8 +170,8 @@ namespace WinSesame
             timer3.Start();
             // The bar runs from 0 to 100 and wraps back to 0, so it shows activity rather than
             // real progress.
-            progressBar1.Maximum = 100; // 100
-            progressBar1.Value = 0; // 0
+            progressBar1.Maximum = 100;
+            progressBar1.Value = 0;
             // This runs synchronously on the UI thread and returns only when the files are done.
             Nettoyage();
         }
@@ -323,11 +322,11 @@ namespace WinSesame
                 {
                     if (!je_change_prec)
                     {
-                        fs.WriteByte(Convert.ToByte(0));
+                        fs.WriteByte(0);
                     }
                     else
                     {
-                        fs.WriteByte(Convert.ToByte(255));
+                        fs.WriteByte(255);
                     }
 
                     je_change_prec = !je_change_prec;

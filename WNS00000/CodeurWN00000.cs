@@ -298,8 +298,8 @@ namespace WNS00000
         }
         string GetFileStatus(string path)
         {
-            ConvertFileStatus res = new ConvertFileStatus();
-            return res.GetStringFileStatus(path);
+            ConvertFileStatus cv_fs = new ConvertFileStatus();
+            return cv_fs.GetStringFileStatus(path);
         }
         private void VerrificationAccesFichier(string fileName)
         {
@@ -570,11 +570,11 @@ namespace WNS00000
                 {
                     if (mascage_bit == false)
                     {
-                        file_sup.WriteByte(System.Convert.ToByte(0));
+                        file_sup.WriteByte(0);
                     }
                     else
                     {
-                        file_sup.WriteByte(System.Convert.ToByte(255));
+                        file_sup.WriteByte(255);
                     }
                     mascage_bit = !mascage_bit;
                     point_controle_progress++;
@@ -603,10 +603,10 @@ namespace WNS00000
             text_progress3 = "";
             MajVue();
             #region Ecriture du fichier temporaire
-            FileInfo fileTEST1 = new FileInfo(path_temp1);
-            if (fileTEST1.Exists == true)
+            FileInfo fi1 = new FileInfo(path_temp1);
+            if (fi1.Exists == true)
             {
-                fileTEST1.Delete();
+                fi1.Delete();
             }
             Stream file_ecrite1 = File.Open(path_temp1, FileMode.OpenOrCreate);
             for (long i = 13; i < Partition__lg_buf1; i++)
@@ -616,10 +616,10 @@ namespace WNS00000
             file_ecrite1.Close();
             #endregion
             #region cryptage
-            FileInfo fileTEST2 = new FileInfo(path_temp2);
-            if (fileTEST2.Exists == true)
+            FileInfo fi2 = new FileInfo(path_temp2);
+            if (fi2.Exists == true)
             {
-                fileTEST2.Delete();
+                fi2.Delete();
             }
             if (protocole == "TripleDES")
             {
@@ -746,11 +746,11 @@ namespace WNS00000
                         MajVue();
                     }
                 }
-                char atordir = '%';
+                char car_remplissage = '%';
                 for (int i = 0; i < 45; i++)
                 {
                     #region codage de la boucle
-                    file.WriteByte(Convert.ToByte(atordir));
+                    file.WriteByte(Convert.ToByte(car_remplissage));
                     progress3++;
                     increment_progress++;
                     if ((increment_progress >= incremente_progress_partition))
@@ -1051,7 +1051,7 @@ namespace WNS00000
                 for (int i = 0; i < str.Length; i++)
                 {
                     //traitement des caracteres
-                    int octet_calc = ((byte)str[i] + Convert.ToByte(str2[cpt])) / 2;
+                    int octet_calc = ((byte)str[i] + str2[cpt]) / 2;
                     str2[cpt] = (Convert.ToByte(octet_calc));
                     cpt++;
                     if (cpt >= size)
@@ -1164,8 +1164,7 @@ namespace WNS00000
             #endregion
             FileStream fsInput = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read);
             FileStream fsEncrypted = new FileStream(sOutputFilename, FileMode.Create, FileAccess.Write);
-            System.Security.Cryptography.Rijndael AES;
-            AES = System.Security.Cryptography.Rijndael.Create();
+            System.Security.Cryptography.Rijndael AES = System.Security.Cryptography.Rijndael.Create();
             #region progress
             progress2 = 20;
             MajVue();

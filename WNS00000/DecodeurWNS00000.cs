@@ -87,10 +87,10 @@ namespace WNS00000
       crypt_canal = canal;
 
 
-      string s0 = TestValiditeFichier(name_dossier);
-      if (s0 != "OK")
+      string validite = TestValiditeFichier(name_dossier);
+      if (validite != "OK")
       {
-        return s0;
+        return validite;
       }
       memo_nom_dossier_verrouille = name_dossier;
 
@@ -120,18 +120,18 @@ namespace WNS00000
       Partition__point_buf1 = 0;
       Partition__lg_buf1 = TailleCrypt;
 
-      long prog_tmp3 = 0;
-      long long1000000 = TailleCrypt / 1000000;
+      long cpt1 = 0;
+      long modulo = TailleCrypt / 1000000;
       long j;
       for (j = 0; j < TailleCrypt; j++)
       {
         Partition__buf1[j] = Convert.ToByte(s1.ReadByte());
         Partition__point_buf1++;
         this.progress3++;
-        prog_tmp3++;
-        if (prog_tmp3 >= long1000000)
+        cpt1++;
+        if (cpt1 >= modulo)
         {
-          prog_tmp3 = 0;
+          cpt1 = 0;
           this.MajVue();
         }
       }
@@ -163,9 +163,6 @@ namespace WNS00000
       }
 
 
-      string name = name_dossier;
-
-
       this.progress1++;
       if (this.CreationDesDossiers(name_dossier) != "OK")
       {
@@ -184,7 +181,7 @@ namespace WNS00000
 
       this.progress1++;
       if (effac_crypt)
-        this.SuppressionDossierVerrouille(name);
+        this.SuppressionDossierVerrouille(name_dossier);
       
       this.progress1++;
       if (create_dat)
@@ -309,7 +306,7 @@ namespace WNS00000
 
         }
       }
-      catch (Exception ex)
+      catch (Exception)
       {
         return "NO_READ_ACCESS_RIGHT";
       }
@@ -330,7 +327,7 @@ namespace WNS00000
         this.Partition__buf1 = new byte[taille];
         ret_fonc = true;
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
         ret_fonc = false;
       }
@@ -341,8 +338,7 @@ namespace WNS00000
     bool VerrificationPasword()
     {
       long pointeur;
-      string sep;
-      sep = this.borne_liste_dossiers;
+      string sep = this.borne_liste_dossiers;
       pointeur = this.FindSeparateur(0, sep);
       if (pointeur == 0)
       {
@@ -407,9 +403,7 @@ namespace WNS00000
 
     string GetListeDossiers()
     {
-      string ret_fonc = this.GetStringEntreSeparateurs(0, this.borne_liste_dossiers, this.borne_liste_dossiers);
-
-      return ret_fonc;
+      return this.GetStringEntreSeparateurs(0, this.borne_liste_dossiers, this.borne_liste_dossiers);
     }
 
     string ModificationNomDossier(string nm_dos)
@@ -463,7 +457,7 @@ namespace WNS00000
         }
         Directory.CreateDirectory(path);
       }
-      catch (Exception ex)
+      catch (Exception)
       {
         return "ERROR_CREATE_DIRECTORY";
       }
@@ -503,9 +497,8 @@ namespace WNS00000
       this.MajVue();
       long pointeur_base = 0;
       long pointeur_fin = 0;
-      string s_tmp2 = this.borne_liste_dossiers;
-      pointeur_base = this.FindSeparateur(0 + pointeur_base, s_tmp2);
-      pointeur_base = this.FindSeparateur(pointeur_base + this.separateur_fichiers.Length, s_tmp2);
+      pointeur_base = this.FindSeparateur(pointeur_base, this.borne_liste_dossiers);
+      pointeur_base = this.FindSeparateur(pointeur_base + this.separateur_fichiers.Length, this.borne_liste_dossiers);
       if (pointeur_base == 0L)
       {
         return "OK";
@@ -534,7 +527,6 @@ namespace WNS00000
       string date_acces = "";
       string taille = "";
       string atb_jointes = "";
-      System.Text.StringBuilder atb_actives = new System.Text.StringBuilder();
       long pointeur1 = 0;
       long pointeur2 = 0;
       long pointeur3 = 0;
@@ -580,10 +572,6 @@ namespace WNS00000
       {
         atb_jointes += Convert.ToChar(this.Partition__buf1[j]);
       }
-      for (j = pointeur6 + this.separateur_elements_fichiers.Length; j < pointeur_fichier_fin; j++)
-      {
-        atb_actives.Append(Convert.ToChar(this.Partition__buf1[j]));
-      }
 
       try
       {
@@ -593,7 +581,7 @@ namespace WNS00000
         fs.Close();
         File.Delete(nm_fich);
       }
-      catch (Exception e1)
+      catch (Exception)
       {
         return "ERROR_CREATE_FILE";
       }
@@ -602,11 +590,11 @@ namespace WNS00000
 
       Stream s = File.Open(nm_fich, FileMode.OpenOrCreate);
       s.SetLength(0);
-      long prglet_tmp3 = 0;
-      long prglet_tmp4 = 0;
+      long cpt2 = 0;
+      long cpt1 = 0;
 
-      long long100000 = (pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length) / (long)1000000;
-      long long4 = this.Partition__lg_buf1 / (long)1000000;
+      long modulo = (pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length) / 1000000;
+      long modulo_prog2 = this.Partition__lg_buf1 / 1000000;
 
       this.progress3 = 0;
       this.maximun_progress3 = Convert.ToInt32( pointeur_fichier_fin - pointeur6 - this.separateur_elements_fichiers.Length );
@@ -622,17 +610,17 @@ namespace WNS00000
         s.WriteByte(Partition__buf1[j]);
 
         this.progress3++;
-        prglet_tmp3++;
-        if (prglet_tmp3 >= long100000)
+        cpt2++;
+        if (cpt2 >= modulo)
         {
-          prglet_tmp3 = 0;
+          cpt2 = 0;
           this.MajVue();
         }
         this.progress2++;
-        prglet_tmp4++;
-        if (prglet_tmp4 >= long4)
+        cpt1++;
+        if (cpt1 >= modulo_prog2)
         {
-          prglet_tmp4 = 0;
+          cpt1 = 0;
           this.MajVue();
         }
 
@@ -659,21 +647,21 @@ namespace WNS00000
       {
         File.SetCreationTimeUtc(nm_fich, Convert.ToDateTime(date_creation));
       }
-      catch (Exception ex)
+      catch (Exception)
       {
       }
       try
       {
         File.SetLastWriteTimeUtc(nm_fich, Convert.ToDateTime(date_modification));
       }
-      catch (Exception ex)
+      catch (Exception)
       {
       }
       try
       {
         File.SetLastAccessTimeUtc(nm_fich, Convert.ToDateTime(date_acces));
       }
-      catch (Exception ex)
+      catch (Exception)
       {
       }
 
@@ -696,7 +684,7 @@ namespace WNS00000
       {
         File.Delete(path);
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
@@ -718,9 +706,7 @@ namespace WNS00000
       {
         txt += "AES_______$:rf$eagm*a($e^t*($'t'^g*zae$^gma*'($^g:*$^reag*q$^rehgl*q$re^hl*qe$r^hl";
       }
-      string pass = this.password;
-      string pass_test = this.CryptagePassword(pass);
-      txt += pass_test;
+      txt += this.CryptagePassword(this.password);
       txt += "oitgbvj'çà_(gIU8998H\tzjchp\tz_çuàçze_cjé\t$ù!$^cez$^cx$ùd$xù$zeùcx$ze";
       this.code_winsesame_dat = txt;
 
@@ -749,7 +735,6 @@ namespace WNS00000
 
       int j = 0;
 
-      j = 0;
       while (j < pass.Length)
       {
         pass_inverse += pass[pass.Length - 1 - j];
@@ -785,10 +770,6 @@ namespace WNS00000
       {
         return true;
       }
-      string s23 = "";
-      s23 += path[0];
-      s23 += path[1];
-      s23 += path[2];
       DriveInfo di = new DriveInfo(path);
       if (di.TotalFreeSpace > this.Partition__lg_buf1 + 10000)
       {
@@ -807,8 +788,7 @@ namespace WNS00000
       filedial.FileName = "blank.mkses";
       if (filedial.ShowDialog() == DialogResult.OK)
       {
-        string txt22 = filedial.FileName;
-        FileInfo fi = new FileInfo(txt22);
+        FileInfo fi = new FileInfo(filedial.FileName);
         return fi.DirectoryName;
       }
       else
@@ -820,7 +800,7 @@ namespace WNS00000
 
     string GetPathLePlusCourDansListeDossiers(string liste_dossiers)
     {
-      int car = 1000000;
+      int lgmin = 1000000;
       string liste_min = "";
       string tmp1 = "";
       for (int j = 0; j < liste_dossiers.Length; j++)
@@ -831,10 +811,10 @@ namespace WNS00000
         }
         else
         {
-          if (tmp1.Length < car)
+          if (tmp1.Length < lgmin)
           {
             liste_min = tmp1;
-            car = liste_min.Length;
+            lgmin = liste_min.Length;
           }
           tmp1 = "";
         }
@@ -851,13 +831,13 @@ namespace WNS00000
 
     private void DecryptFileTripleDES(string sInputFilename, string sOutputFilename, string sKey, string canal)
     {
-      int lim = 10;
+      int temps_sleep = 10;
 
       this.progress2 = 10;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       sKey = Hachage(sKey, 16);
       canal = Hachage(canal, 8);
@@ -868,9 +848,9 @@ namespace WNS00000
 
       this.progress2 = 20;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       tripleDESCryptoServiceProvider.BlockSize = 64;
       tripleDESCryptoServiceProvider.KeySize = 192;
@@ -883,9 +863,9 @@ namespace WNS00000
 
       this.progress2 = 30;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       
 
       ICryptoTransform transform = tripleDESCryptoServiceProvider.CreateDecryptor();
@@ -896,9 +876,9 @@ namespace WNS00000
 
       this.progress2 = 40;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       byte[] buffer = new byte[fileStream.Length];
@@ -907,22 +887,22 @@ namespace WNS00000
         fileStream.Read(buffer, 0, buffer.Length);
 
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 50;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       try
       {
         cryptoStream.Write(buffer, 0, buffer.Length);
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
@@ -930,94 +910,94 @@ namespace WNS00000
 
       this.progress2 = 60;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         cryptoStream.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
 
       this.progress2 = 70;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         fileStream.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 80;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         fileStream2.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 90;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
     }
 
     private void DecryptFileDES(string sInputFilename, string sOutputFilename, string sKey, string canal)
     {
-      int lim = 10;
+      int temps_sleep = 10;
 
       this.progress2 = 10;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       sKey = Hachage(sKey, 8);
       canal = Hachage(canal, 8);
 
       FileStream fileStream = new FileStream(sInputFilename, FileMode.Open, FileAccess.Read);
       FileStream fileStream2 = new FileStream(sOutputFilename, FileMode.Create, FileAccess.Write);
-      DESCryptoServiceProvider tripleDESCryptoServiceProvider = new DESCryptoServiceProvider();
+      DESCryptoServiceProvider desCryptoServiceProvider = new DESCryptoServiceProvider();
 
       this.progress2 = 20;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
-      tripleDESCryptoServiceProvider.BlockSize = 64;
-      tripleDESCryptoServiceProvider.KeySize = 64;
-      tripleDESCryptoServiceProvider.Key = System.Text.Encoding.ASCII.GetBytes(sKey);
+      desCryptoServiceProvider.BlockSize = 64;
+      desCryptoServiceProvider.KeySize = 64;
+      desCryptoServiceProvider.Key = System.Text.Encoding.ASCII.GetBytes(sKey);
 
 
-      tripleDESCryptoServiceProvider.IV = System.Text.Encoding.ASCII.GetBytes(canal);
+      desCryptoServiceProvider.IV = System.Text.Encoding.ASCII.GetBytes(canal);
 
 
 
       this.progress2 = 30;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
-      ICryptoTransform transform = tripleDESCryptoServiceProvider.CreateDecryptor();
+      ICryptoTransform transform = desCryptoServiceProvider.CreateDecryptor();
 
 
       CryptoStream cryptoStream = new CryptoStream(fileStream2, transform, CryptoStreamMode.Write);
@@ -1025,9 +1005,9 @@ namespace WNS00000
 
       this.progress2 = 40;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       byte[] buffer = new byte[fileStream.Length];
@@ -1036,22 +1016,22 @@ namespace WNS00000
         fileStream.Read(buffer, 0, buffer.Length);
 
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 50;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       try
       {
         cryptoStream.Write(buffer, 0, buffer.Length);
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
@@ -1059,52 +1039,52 @@ namespace WNS00000
 
       this.progress2 = 60;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         cryptoStream.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
 
       this.progress2 = 70;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         fileStream.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 80;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         fileStream2.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 90;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
     }
 
     static string Hachage(string str, long size)
@@ -1132,8 +1112,8 @@ namespace WNS00000
         int t2 = 0;
         for (int t3 = 0; t3 < str.Length; t3++)
         {
-          int s1 = ((byte)str[t3] + Convert.ToByte(st_out[t2])) / 2;
-          st_out[t2] = Convert.ToByte(s1);
+          int octet_calc = ((byte)str[t3] + st_out[t2]) / 2;
+          st_out[t2] = Convert.ToByte(octet_calc);
 
           t2 += 1;
           if (t2 >= size)
@@ -1213,13 +1193,13 @@ namespace WNS00000
     private void DecryptFileAES(string sInputFilename, string sOutputFilename, string sKey, string canal)
     {
 
-      int lim = 10;
+      int temps_sleep = 10;
 
       this.progress2 = 10;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       sKey = Hachage(sKey, 32);
       canal = Hachage(canal, 16);
@@ -1230,9 +1210,9 @@ namespace WNS00000
 
       this.progress2 = 20;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       rijndael.BlockSize = 128;
       rijndael.KeySize = 256;
@@ -1245,9 +1225,9 @@ namespace WNS00000
 
       this.progress2 = 30;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       ICryptoTransform transform = rijndael.CreateDecryptor();
@@ -1258,9 +1238,9 @@ namespace WNS00000
 
       this.progress2 = 40;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       byte[] buffer = new byte[fileStream.Length];
@@ -1269,22 +1249,22 @@ namespace WNS00000
         fileStream.Read(buffer, 0, buffer.Length);
 
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 50;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
 
       try
       {
         cryptoStream.Write(buffer, 0, buffer.Length);
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
@@ -1292,52 +1272,52 @@ namespace WNS00000
 
       this.progress2 = 60;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         cryptoStream.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
 
       this.progress2 = 70;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         fileStream.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 80;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
 
       try
       {
         fileStream2.Close();
       }
-      catch (System.Exception e1)
+      catch (System.Exception)
       {
       }
 
       this.progress2 = 90;
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
       this.MajVue();
-      System.Threading.Thread.Sleep(lim);
+      System.Threading.Thread.Sleep(temps_sleep);
     }
 
 

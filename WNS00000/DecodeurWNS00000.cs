@@ -288,18 +288,18 @@ namespace WNS00000
         return "NO_ENCRYPTED_FILE_FOUND";
       }
 
-      string header1 = "";
+      string entete = "";
       try
       {
         using (FileStream fileStream = File.Open(fileName, FileMode.Open, FileAccess.Read))
         {
           for (int i = 0; i < 13; i++)
           {
-            header1 += Convert.ToChar(fileStream.ReadByte());
+            entete += Convert.ToChar(fileStream.ReadByte());
           }
           fileStream.Close();
           
-          if (header1 != "WNSTriDESFile" && header1 != "WNSDESameFile" && header1 != "WNSAESameFile")
+          if (entete != "WNSTriDESFile" && entete != "WNSDESameFile" && entete != "WNSAESameFile")
           {
             return "WRONG_HEADER";
           }

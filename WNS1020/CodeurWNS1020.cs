@@ -80,8 +80,8 @@ namespace WNS1020
             if (path_cle_num.Length > 0)
             {
                 // récupération de la signature númérique
-                FileInfo fileinfoxx = new FileInfo(path_cle_num);
-                if (fileinfoxx.Exists == true)
+                FileInfo fichier_cle = new FileInfo(path_cle_num);
+                if (fichier_cle.Exists == true)
                 {
                     try
                     {
@@ -560,9 +560,9 @@ namespace WNS1020
                 int j = i + 1;
                 text_progress2 = res.GetRessource(90);
                 text_progress2 += " ";
-                text_progress2 += j.ToString(); ;
+                text_progress2 += j.ToString();
                 text_progress2 += "/";
-                text_progress2 += nb_passes.ToString(); ;
+                text_progress2 += nb_passes.ToString();
                 bool flip_flop2 = flip_flop;
                 maximum_progress2 = Convert.ToInt32(this.Partition__lg_buf1);
 
@@ -655,7 +655,7 @@ namespace WNS1020
                 text_progress2 += " ";
                 text_progress2 += (i + 1).ToString();
                 text_progress2 += "/";
-                text_progress2 += nb_passes.ToString(); ;
+                text_progress2 += nb_passes.ToString();
                 maximum_progress2 = Convert.ToInt32(fileinfo.Length);
                 taille = maximum_progress2 / 1000000;
                 long compteur = 0;
@@ -884,10 +884,10 @@ namespace WNS1020
             }
 
             // On met un truc au bout pour faire KE dalle 
-            char car2 = '%';
+            char car_remplissage = '%';
             for (int i = 0; i < 45; i++)
             {
-                sw.WriteByte(Convert.ToByte(car2));
+                sw.WriteByte(Convert.ToByte(car_remplissage));
                 progress3++;
                 taille_sous_chargement2++;
                 if (taille_sous_chargement2 >= taille_sous_chargement)
@@ -986,8 +986,7 @@ namespace WNS1020
         private string GetHachageClef(string password)
         {
             // hachage de la clef pour le mascage.
-            string ret_hash = Convert.ToString(Math.Round(Math.PI, 15)) + Convert.ToString(Math.Round(Math.E, 15));
-            return ret_hash;
+            return Convert.ToString(Math.Round(Math.PI, 15)) + Convert.ToString(Math.Round(Math.E, 15));
         }
 
         #region hachage pour codage
@@ -1025,8 +1024,8 @@ namespace WNS1020
                 int y = 0;
                 for (j = 0; j < str.Length; j++)
                 {
-                    byte data = Convert.ToByte(((byte)str[j] + Convert.ToByte(buf_proto[y])) / 2);
-                    buf_proto[y] = Convert.ToByte(data);
+                    byte data = Convert.ToByte(((byte)str[j] + buf_proto[y]) / 2);
+                    buf_proto[y] = data;
                     y++;
                     if (y >= size) { y = 0; }
 
@@ -1050,30 +1049,30 @@ namespace WNS1020
                 som_val = som_val + str[i];
             }
 
-            string test2 = Convert.ToString(som_val);
+            string hach_calcul = Convert.ToString(som_val);
             for (i = 1; i < 6; i++)
             {
-                test2 = test2 + Convert.ToString(Math.Round(Math.Log10(som_val / i), 10));
-                test2 = test2 + Convert.ToString(Math.Round(Math.Log(som_val / i), 10));
+                hach_calcul = hach_calcul + Convert.ToString(Math.Round(Math.Log10(som_val / i), 10));
+                hach_calcul = hach_calcul + Convert.ToString(Math.Round(Math.Log(som_val / i), 10));
             }
 
-            test2 = test2.Replace(".", "");
-            string test3 = "";
+            hach_calcul = hach_calcul.Replace(".", "");
+            string hach_calcul2 = "";
 
-            for (i = 0; i < test2.Length; i++)
+            for (i = 0; i < hach_calcul.Length; i++)
             {
-                if (test2[i] == '0') { test3 = test3 + '@'; }
-                if (test2[i] == '1') { test3 = test3 + '+'; }
-                if (test2[i] == '2') { test3 = test3 + 'A'; }
-                if (test2[i] == '3') { test3 = test3 + 'h'; }
-                if (test2[i] == '4') { test3 = test3 + '='; }
-                if (test2[i] == '5') { test3 = test3 + 'z'; }
-                if (test2[i] == '6') { test3 = test3 + '7'; }
-                if (test2[i] == '7') { test3 = test3 + '$'; }
-                if (test2[i] == '8') { test3 = test3 + '£'; }
-                if (test2[i] == '9') { test3 = test3 + 'W'; }
+                if (hach_calcul[i] == '0') { hach_calcul2 = hach_calcul2 + '@'; }
+                if (hach_calcul[i] == '1') { hach_calcul2 = hach_calcul2 + '+'; }
+                if (hach_calcul[i] == '2') { hach_calcul2 = hach_calcul2 + 'A'; }
+                if (hach_calcul[i] == '3') { hach_calcul2 = hach_calcul2 + 'h'; }
+                if (hach_calcul[i] == '4') { hach_calcul2 = hach_calcul2 + '='; }
+                if (hach_calcul[i] == '5') { hach_calcul2 = hach_calcul2 + 'z'; }
+                if (hach_calcul[i] == '6') { hach_calcul2 = hach_calcul2 + '7'; }
+                if (hach_calcul[i] == '7') { hach_calcul2 = hach_calcul2 + '$'; }
+                if (hach_calcul[i] == '8') { hach_calcul2 = hach_calcul2 + '£'; }
+                if (hach_calcul[i] == '9') { hach_calcul2 = hach_calcul2 + 'W'; }
             }
-            test2 = test3;
+            hach_calcul = hach_calcul2;
 
 
             
@@ -1084,9 +1083,9 @@ namespace WNS1020
             int z = 0;
             for (j = 0; j < str.Length; j++)
             {
-                if (z >= test2.Length) { z = 0; }
-                int i1 = (byte)str[j] ^ Convert.ToByte(test2[z]);
-                if (i1 != 0) { str3 = str3 + Convert.ToChar(i1); }
+                if (z >= hach_calcul.Length) { z = 0; }
+                int xor_result = (byte)str[j] ^ Convert.ToByte(hach_calcul[z]);
+                if (xor_result != 0) { str3 = str3 + Convert.ToChar(xor_result); }
                 else {
 					str3 = str3 + '_'; 
 				}

@@ -70,20 +70,20 @@ namespace WNS1020
         {
             if (path_cle_num.Length > 0)
             {
-                FileInfo fl = new FileInfo(path_cle_num);
-                if (fl.Exists == true)
+                FileInfo fichier_cle = new FileInfo(path_cle_num);
+                if (fichier_cle.Exists == true)
                 {
-                    byte bt_1 = 0;
+                    byte car = 0;
                     try
                     {
                         using (FileStream fs = File.Open(path_cle_num, FileMode.Open, FileAccess.Read))
                         {
                             for (long y = 0; y < fs.Length; y++)
                             {
-                                bt_1 = Convert.ToByte(fs.ReadByte());
-                                if (bt_1 == 0) bt_1 = 5;
-                                if (bt_1 == 255) bt_1 = 250;
-                                sign.str_sign += Convert.ToChar(bt_1);
+                                car = Convert.ToByte(fs.ReadByte());
+                                if (car == 0) car = 5;
+                                if (car == 255) car = 250;
+                                sign.str_sign += Convert.ToChar(car);
                             }
                             fs.Close();
                         }
@@ -94,35 +94,35 @@ namespace WNS1020
                     }
                 }
 
-                long r = 0;
+                long resultat_hach = 0;
                 for (int t = 0; t < sign.str_sign.Length; t++)
                 {
-                    r += sign.str_sign[t];
+                    resultat_hach += sign.str_sign[t];
                 }
-                sign.hach = Convert.ToString(r);
+                sign.hach = Convert.ToString(resultat_hach);
                 for (int t = 1; t < 6; t++)
                 {
-                    sign.hach += Convert.ToString(Math.Round(Math.Log10(r / t), 10));
-                    sign.hach += Convert.ToString(Math.Round(Math.Log(r / t), 10));
+                    sign.hach += Convert.ToString(Math.Round(Math.Log10(resultat_hach / t), 10));
+                    sign.hach += Convert.ToString(Math.Round(Math.Log(resultat_hach / t), 10));
                 }
                 sign.hach = sign.hach.Replace(".", "");
                                 
 
-                string stcds = "";
+                string hach_sign_num = "";
                 for (int t = 0; t < sign.hach.Length; t++)
                 {
-                    if (sign.hach[t] == '0') stcds = stcds + Convert.ToChar('@');
-                    if (sign.hach[t] == '1') stcds = stcds + Convert.ToChar('+');
-                    if (sign.hach[t] == '2') stcds = stcds + Convert.ToChar('A');
-                    if (sign.hach[t] == '3') stcds = stcds + Convert.ToChar('h');
-                    if (sign.hach[t] == '4') stcds = stcds + Convert.ToChar('=');
-                    if (sign.hach[t] == '5') stcds = stcds + Convert.ToChar('z');
-                    if (sign.hach[t] == '6') stcds = stcds + Convert.ToChar('7');
-                    if (sign.hach[t] == '7') stcds = stcds + Convert.ToChar('$');
-                    if (sign.hach[t] == '8') stcds = stcds + Convert.ToChar('£');
-                    if (sign.hach[t] == '9') stcds = stcds + Convert.ToChar('W');
+                    if (sign.hach[t] == '0') hach_sign_num = hach_sign_num + '@';
+                    if (sign.hach[t] == '1') hach_sign_num = hach_sign_num + '+';
+                    if (sign.hach[t] == '2') hach_sign_num = hach_sign_num + 'A';
+                    if (sign.hach[t] == '3') hach_sign_num = hach_sign_num + 'h';
+                    if (sign.hach[t] == '4') hach_sign_num = hach_sign_num + '=';
+                    if (sign.hach[t] == '5') hach_sign_num = hach_sign_num + 'z';
+                    if (sign.hach[t] == '6') hach_sign_num = hach_sign_num + '7';
+                    if (sign.hach[t] == '7') hach_sign_num = hach_sign_num + '$';
+                    if (sign.hach[t] == '8') hach_sign_num = hach_sign_num + '£';
+                    if (sign.hach[t] == '9') hach_sign_num = hach_sign_num + 'W';
                 }
-                sign.hach = stcds;
+                sign.hach = hach_sign_num;
                 sign.Hachage();
                 
                 
@@ -142,9 +142,9 @@ namespace WNS1020
             }
             this.password += canal;
 
-            string rep=TestValiditeFichier(name_dossier);
-            if (rep != "OK")
-                return rep;
+            string validite=TestValiditeFichier(name_dossier);
+            if (validite != "OK")
+                return validite;
 
             this.memo_nom_dossier_verrouille = name_dossier;
 
@@ -163,18 +163,17 @@ namespace WNS1020
             Stream stream2 = File.Open(name_dossier, FileMode.Open, FileAccess.Read);
             long lg_fi = stream2.Length;
             this.maximun_progress3 = Convert.ToInt32(lg_fi);
-            bool ret3 = this.Partition__SetTailleBuffer(lg_fi);
-            if (ret3 == false) { stream2.Close(); return "OUT_OF_MEMORY"; }
+            if (this.Partition__SetTailleBuffer(lg_fi) == false) { stream2.Close(); return "OUT_OF_MEMORY"; }
             this.Partition__point_buf1 = 0;
             this.Partition__lg_buf1 = lg_fi;
             
             long cpt1 = 0;
             long modulo = lg_fi / 1000000;
 
-            for (long xx = 0; xx < lg_fi; xx++)
+            for (long i = 0; i < lg_fi; i++)
             {
 
-                this.Partition__buf1[xx] = Convert.ToByte(stream2.ReadByte());
+                this.Partition__buf1[i] = Convert.ToByte(stream2.ReadByte());
                 this.Partition__point_buf1++;
 
                 this.progress3 ++;
@@ -193,11 +192,9 @@ namespace WNS1020
             this.DecryptageBuffer();
 
 
-            bool ret_ver_pass = this.VerrificationPasword();
-            if (ret_ver_pass == false) return "ERROR_PASSWORD";
+            if (this.VerrificationPasword() == false) return "ERROR_PASSWORD";
 
 
-            string nom_dossier_verrouille = name_dossier;
 
             this.progress1++;
             if (this.CreationDesDossiers(name_dossier) != "OK")
@@ -207,7 +204,7 @@ namespace WNS1020
                 return "ERROR_CREATE_FILE";
             this.progress1++;
             if (effac_crypt == true)
-                SuppressionDossierVerrouille(nom_dossier_verrouille);
+                SuppressionDossierVerrouille(name_dossier);
             this.progress1++;
             if (create_dat == true)
                 CreationFichierDat(name_dossier);
@@ -227,39 +224,39 @@ namespace WNS1020
             mascage_clef = this.GetHachageClef(password);
             long modulo = this.Partition__lg_buf1 / 1000000;
 
-            string astr = "";
-            string astr2 = "";
+            string clef_compile = "";
+            string clef_inverted = "";
             for (int i = password.Length - 1; i >= 0; i--)
             {
-                astr2 = astr2 + password[i];
+                clef_inverted = clef_inverted + password[i];
             }
-            astr += password;
+            clef_compile += password;
             for (int i = 0; i < password.Length; i++)
             {
-                astr = astr + astr2[i];
-                astr = astr + password[i];
+                clef_compile = clef_compile + clef_inverted[i];
+                clef_compile = clef_compile + password[i];
             }
-            astr += astr2;
-            if (astr.Length == mascage_clef.Length)
+            clef_compile += clef_inverted;
+            if (clef_compile.Length == mascage_clef.Length)
             {
-                astr = astr + astr[6];
-                astr = astr + astr[5];
-                astr = astr + astr[3];
+                clef_compile = clef_compile + clef_compile[6];
+                clef_compile = clef_compile + clef_compile[5];
+                clef_compile = clef_compile + clef_compile[3];
             }
             int cpt = 0;
-            while (astr.Length < 10000)
+            while (clef_compile.Length < 10000)
             {
-                astr += astr;
-                astr = astr + astr[cpt];
+                clef_compile += clef_compile;
+                clef_compile = clef_compile + clef_compile[cpt];
                 cpt++;
-                if (cpt > astr.Length)
+                if (cpt > clef_compile.Length)
                 {
                     cpt = 2;
                 }
             }
-            string str_hach = Hachage(astr, astr.Length);
+            string str_hach = Hachage(clef_compile, clef_compile.Length);
 
-            byte bt_astr = 0;
+            byte bt_buf = 0;
             byte bt_hach = 0;
 
             int hach_position_est = 0;
@@ -268,9 +265,9 @@ namespace WNS1020
             this.maximum_progress2 = Convert.ToInt32(this.Partition__lg_buf1);
             for (long i = 13; i < this.Partition__lg_buf1; i++)
             {
-                bt_astr = this.Partition__buf1[i];
+                bt_buf = this.Partition__buf1[i];
                 bt_hach = Convert.ToByte(str_hach[hach_position_est]);
-                this.Partition__buf1[i] = Convert.ToByte(bt_astr ^ bt_hach);
+                this.Partition__buf1[i] = Convert.ToByte(bt_buf ^ bt_hach);
                 hach_position_est++;
                 if (hach_position_est >= lg_hach) hach_position_est = 0;
                 if ((i - this.progress2) > modulo)
@@ -312,17 +309,17 @@ namespace WNS1020
         private string TestValiditeFichier(string fileName)
         {
             if (File.Exists(fileName) == false) return "NO_ENCRYPTED_FILE_FOUND";
-            string itemValue = "";
+            string entete = "";
             try
             {
                 using (FileStream fs = File.Open(fileName, FileMode.Open, FileAccess.Read))
                 {
                     for (int i = 0; i < 13; i++)
                     {
-                        itemValue = itemValue + Convert.ToChar(fs.ReadByte());
+                        entete = entete + Convert.ToChar(fs.ReadByte());
                     }
                     fs.Close();
-                    if (itemValue != "WNS1020meFile")
+                    if (entete != "WNS1020meFile")
                     {
                         return "WRONG_HEADER";
                     }
@@ -425,8 +422,7 @@ namespace WNS1020
 
         private string GetListeDossiers()
         {
-            string chaine = GetStringEntreSeparateurs(0,this.borne_liste_dossiers,this.borne_liste_dossiers);
-            return chaine;
+            return GetStringEntreSeparateurs(0,this.borne_liste_dossiers,this.borne_liste_dossiers);
         }
 
         private string ModificationNomDossier(string nm_dos)
@@ -528,7 +524,7 @@ namespace WNS1020
         {
             pointeur_fichier_base += this.separateur_fichiers.Length;
             long cpt = 0;
-            string nm_fil = "";
+            string nm_fich = "";
             string datecrea = "";
             string datemodif="";
             string datelecture="";
@@ -551,10 +547,10 @@ namespace WNS1020
 
             for (cpt = pointeur_fichier_base; cpt < pointeur1; cpt++)
             {
-                nm_fil = nm_fil + Convert.ToChar(this.Partition__buf1[cpt]);
+                nm_fich = nm_fich + Convert.ToChar(this.Partition__buf1[cpt]);
             }
-            nm_fil = this.ModificationNomDossier(nm_fil);
-            this.text_progress3 = nm_fil;
+            nm_fich = this.ModificationNomDossier(nm_fich);
+            this.text_progress3 = nm_fich;
             this.MajVue();
             cpt = pointeur1 + this.separateur_elements_fichiers.Length;
             for (; cpt < pointeur2; cpt++)
@@ -587,11 +583,11 @@ namespace WNS1020
         // pour creer le fichier
             try
             {                
-                if (!this.DansDossierExtraction(nm_fil)) return "ERROR_CREATE_FILE";
-                using (FileStream fs = File.Open(nm_fil, FileMode.Create, FileAccess.ReadWrite))
+                if (!this.DansDossierExtraction(nm_fich)) return "ERROR_CREATE_FILE";
+                using (FileStream fs = File.Open(nm_fich, FileMode.Create, FileAccess.ReadWrite))
                 {
                     fs.Close();
-                    File.Delete(nm_fil);
+                    File.Delete(nm_fich);
                 }
             }
             catch (Exception)
@@ -599,9 +595,8 @@ namespace WNS1020
                 return "ERROR_CREATE_FILE";
             }
 
-            Stream stream2 = File.Open(nm_fil, FileMode.OpenOrCreate);
-            long tai_exacte = 0;
-            stream2.SetLength(tai_exacte);
+            Stream stream2 = File.Open(nm_fich, FileMode.OpenOrCreate);
+            stream2.SetLength(0);
             long cpt2=0;
             const long MB = 1000000;
             
@@ -618,8 +613,7 @@ namespace WNS1020
             {
             for (; cpt < pointeur_fichier_fin; cpt++)
             {
-                byte ajout = Convert.ToByte(this.Partition__buf1[cpt]);
-                stream2.WriteByte(ajout);
+                stream2.WriteByte(this.Partition__buf1[cpt]);
                 this.progress3++;
                 cpt2++;
                 if (cpt2 >= modulo)
@@ -642,26 +636,26 @@ namespace WNS1020
             finally { stream2.Close(); }
 
 
-            if (attribut == "normal")File.SetAttributes(nm_fil, FileAttributes.Normal);
-            if (attribut == "readOnly")File.SetAttributes(nm_fil, FileAttributes.ReadOnly);
-            if (attribut == "hidden")File.SetAttributes(nm_fil, FileAttributes.Hidden);
-            if (attribut == "system")File.SetAttributes(nm_fil, FileAttributes.System);
-            if (attribut == "directory")File.SetAttributes(nm_fil, FileAttributes.Directory);
-            if (attribut == "archive")File.SetAttributes(nm_fil, FileAttributes.Archive);
+            if (attribut == "normal")File.SetAttributes(nm_fich, FileAttributes.Normal);
+            if (attribut == "readOnly")File.SetAttributes(nm_fich, FileAttributes.ReadOnly);
+            if (attribut == "hidden")File.SetAttributes(nm_fich, FileAttributes.Hidden);
+            if (attribut == "system")File.SetAttributes(nm_fich, FileAttributes.System);
+            if (attribut == "directory")File.SetAttributes(nm_fich, FileAttributes.Directory);
+            if (attribut == "archive")File.SetAttributes(nm_fich, FileAttributes.Archive);
 
             try
             {
-                File.SetCreationTimeUtc(nm_fil, Convert.ToDateTime(datecrea));
+                File.SetCreationTimeUtc(nm_fich, Convert.ToDateTime(datecrea));
             }
             catch (Exception) { }
             try
             {
-                File.SetLastWriteTimeUtc(nm_fil, Convert.ToDateTime(datemodif));                
+                File.SetLastWriteTimeUtc(nm_fich, Convert.ToDateTime(datemodif));                
             }
             catch (Exception) { }
             try
             {
-                File.SetLastAccessTimeUtc(nm_fil, Convert.ToDateTime(datelecture));
+                File.SetLastAccessTimeUtc(nm_fich, Convert.ToDateTime(datelecture));
             }
             catch (Exception) { }
 
@@ -682,11 +676,11 @@ namespace WNS1020
 
         private void CreationCodeWinSesameDat()
         {
-            string dec = "WNS1020___$:rf$eagm*a($e^t*($'t'^g*zae$^gma*'($^g:*$^reag*q$^rehgl*q$re^hl*qe$r^hl";
+            string txt = "WNS1020___$:rf$eagm*a($e^t*($'t'^g*zae$^gma*'($^g:*$^reag*q$^rehgl*q$re^hl*qe$r^hl";
             string cle = this.password.Remove(this.password.Length-6)+"<87689262864864865555>"+this.copie_nom_fichier_signature+"<87689262864864865555>";
-            dec += this.CryptagePassword(cle);
-            dec += "oitgbvj'çà_(gIU8998H\tzjchp\tz_çuàçze_cjé\t$ù!$^cez$^cx$ùd$xù$zeùcx$ze";
-            this.code_winsesame_dat = dec;
+            txt += this.CryptagePassword(cle);
+            txt += "oitgbvj'çà_(gIU8998H\tzjchp\tz_çuàçze_cjé\t$ù!$^cez$^cx$ùd$xù$zeùcx$ze";
+            this.code_winsesame_dat = txt;
         }
 
         public string GetCodeWinSesame()
@@ -700,21 +694,21 @@ namespace WNS1020
 
         private string CryptagePassword(string pass)
         {
-            string p1 = "";
+            string pass_inverse = "";
             string resultat = "";
-            byte bt1 = 0;
+            byte car = 0;
             int cpt = 0;
                         
             for (cpt = 0; cpt < pass.Length; cpt++)
             {
-                p1 = p1 + pass[pass.Length - 1 - cpt];
+                pass_inverse = pass_inverse + pass[pass.Length - 1 - cpt];
             }
 
             for (cpt = 0; cpt < pass.Length; cpt++)
             {
-                bt1 = (byte)p1[cpt];
-                bt1 += (byte)127;
-                resultat = resultat + Convert.ToChar(bt1);
+                car = (byte)pass_inverse[cpt];
+                car += 127;
+                resultat = resultat + Convert.ToChar(car);
             }
 
             return resultat;
@@ -727,10 +721,6 @@ namespace WNS1020
             {
                 return true;
             }
-            string drive = "";
-            drive = drive + path[0];
-            drive = drive + path[1];
-            drive = drive + path[2];
             DriveInfo di = new DriveInfo(path);
             
             if (di.TotalFreeSpace > (this.Partition__lg_buf1 + 10000) ) return true;
@@ -740,17 +730,16 @@ namespace WNS1020
 
         private string GetPathDeRemplacement(string path_d_origine)
         {
-            SaveFileDialog openFileDialog = new SaveFileDialog();
-            openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            openFileDialog.Filter = "blank_mark (*.mkses)|*.mkses";
-            openFileDialog.FilterIndex = 2;
-            openFileDialog.DefaultExt = "mkses";
-            openFileDialog.FileName = "blank.mkses";
+            SaveFileDialog filedial = new SaveFileDialog();
+            filedial.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            filedial.Filter = "blank_mark (*.mkses)|*.mkses";
+            filedial.FilterIndex = 2;
+            filedial.DefaultExt = "mkses";
+            filedial.FileName = "blank.mkses";
 
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
+            if (filedial.ShowDialog() == DialogResult.OK)
             {
-                    string dummyFileName = openFileDialog.FileName;
-                    FileInfo fi = new FileInfo(dummyFileName);
+                    FileInfo fi = new FileInfo(filedial.FileName);
 
                     return fi.DirectoryName;
             }
@@ -784,8 +773,7 @@ namespace WNS1020
 
         private string GetHachageClef(string password)
         {
-            string ret = Convert.ToString(Math.Round((double)Math.PI,15)) + Convert.ToString(Math.Round((double)Math.E,15));
-            return ret;
+            return Convert.ToString(Math.Round(Math.PI,15)) + Convert.ToString(Math.Round(Math.E,15));
         }
 
         private static string Hachage(string str, long size)
@@ -805,19 +793,19 @@ namespace WNS1020
 
             if (str.Length > size)
             {
-                byte[] tabl1 = new byte[size];
-                int ci = 0;
+                byte[] buf_proto = new byte[size];
+                int y = 0;
                 for (int i = 0; i < str.Length; i++)
                 {
-                    int result = ((byte)str[i] + Convert.ToByte(tabl1[ci])) / 2;
-                    tabl1[ci] = Convert.ToByte(result);
-                    ci++;
-                    if (ci >= size) ci = 0;
+                    int result = ((byte)str[i] + buf_proto[y]) / 2;
+                    buf_proto[y] = Convert.ToByte(result);
+                    y++;
+                    if (y >= size) y = 0;
                 }
                 str = "";
                 for (int i = 0; i < size; i++)
                 {
-                    str = str + Convert.ToChar(tabl1[i]);
+                    str = str + Convert.ToChar(buf_proto[i]);
                 }
 
             }
@@ -827,7 +815,7 @@ namespace WNS1020
             long hach1 = 0;
             for (int i = 0; i < str.Length; i++)
             {
-                hach1 += (int)str[i];
+                hach1 += str[i];
             }
 
             // creation du chaffrange
@@ -839,39 +827,39 @@ namespace WNS1020
             }
             hach = hach.Replace(".", "");
 
-            string stcds = "";
+            string hach_calcul2 = "";
             for (int i = 0; i < hach.Length; i++)
             {
-                if (hach[i] == '0') stcds = stcds + Convert.ToChar('@');
-                if (hach[i] == '1') stcds = stcds + Convert.ToChar('+');
-                if (hach[i] == '2') stcds = stcds + Convert.ToChar('A');
-                if (hach[i] == '3') stcds = stcds + Convert.ToChar('h');
-                if (hach[i] == '4') stcds = stcds + Convert.ToChar('=');
-                if (hach[i] == '5') stcds = stcds + Convert.ToChar('z');
-                if (hach[i] == '6') stcds = stcds + Convert.ToChar('7');
-                if (hach[i] == '7') stcds = stcds + Convert.ToChar('$');
-                if (hach[i] == '8') stcds = stcds + Convert.ToChar('£');
-                if (hach[i] == '9') stcds = stcds + Convert.ToChar('W');
+                if (hach[i] == '0') hach_calcul2 = hach_calcul2 + '@';
+                if (hach[i] == '1') hach_calcul2 = hach_calcul2 + '+';
+                if (hach[i] == '2') hach_calcul2 = hach_calcul2 + 'A';
+                if (hach[i] == '3') hach_calcul2 = hach_calcul2 + 'h';
+                if (hach[i] == '4') hach_calcul2 = hach_calcul2 + '=';
+                if (hach[i] == '5') hach_calcul2 = hach_calcul2 + 'z';
+                if (hach[i] == '6') hach_calcul2 = hach_calcul2 + '7';
+                if (hach[i] == '7') hach_calcul2 = hach_calcul2 + '$';
+                if (hach[i] == '8') hach_calcul2 = hach_calcul2 + '£';
+                if (hach[i] == '9') hach_calcul2 = hach_calcul2 + 'W';
             }
-            hach = stcds;
+            hach = hach_calcul2;
 
 
             string ret = "";
-            int cstc = 0;
+            int cpt2 = 0;
 
             for (int i = 0; i < str.Length; i++)
             {
-                if (cstc >= hach.Length) cstc = 0;
-                int res = (((byte)str[i] ^ Convert.ToByte(hach[cstc])));
-                if (res != 0)
+                if (cpt2 >= hach.Length) cpt2 = 0;
+                int xor_result = (byte)str[i] ^ Convert.ToByte(hach[cpt2]);
+                if (xor_result != 0)
                 {
-                    ret = ret + Convert.ToChar(res);
+                    ret = ret + Convert.ToChar(xor_result);
                 }
                 else
                 {
                     ret = ret + '_';
                 }
-                cstc++;
+                cpt2++;
             }
 
 
